@@ -1,0 +1,31 @@
+using UnityEngine;
+
+public class GardenBed : MonoBehaviour 
+{
+	public InteractableObject product;
+	public float time_to_grow = 240.0f;
+	bool grown;
+	float timer;
+
+
+	void Update () 
+	{
+		if (grown)
+			return;
+		timer += Time.deltaTime;
+		if (timer < time_to_grow)
+			return;
+
+		var new_io = IOCollection.Create(product.ID);
+		var new_comp = new_io.GetComponent<InteractableObject>();
+		new_comp.OnDestroyed += OnHarvest;
+		new_comp.transform.position = transform.position;
+		grown = true;
+	}
+
+	void OnHarvest(InteractableObject io)
+	{
+		timer = 0;
+		grown = false;
+	}
+}

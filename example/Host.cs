@@ -1,0 +1,185 @@
+// The host: plays Unity's part around the game's scripts. It registers the assets and scenes, loads one, and turns
+// typed commands into input, pointer events and frames, printing what the screen shows.
+using System;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+
+public static class Host
+{
+    public static TextWriter output = Console.Out;
+    static readonly CultureInfo inv = CultureInfo.InvariantCulture;
+
+    public static void Start(string scene)
+    {
+        Debug.sink = (type, line) => output.WriteLine(type == LogType.Log ? line : type + ": " + line);
+        Engine.Reset();
+        PlayerPrefs.Reload();
+        GameAssets.Register();
+        SceneManager.Register("Menu", MenuScene.Build);
+        SceneManager.Register("Game", GameScene.Build);
+        SceneManager.Load(scene);
+        Engine.Step();
+    }
+
+    /// <summary>Runs one typed command; false once the app has quit.</summary>
+    public static bool Execute(string line)
+    {
+        string[] a = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
+        if (a.Length == 0) return true;
+        try
+        {
+            switch (a[0])
+            {
+                case "tap": Tap(F(a[1]), F(a[2])); break;
+                case "click": Click(string.Join(" ", a.Skip(1))); break;
+                case "drag":
+                    if (a.Length == 4 && a[2] == "onto") DragOnto(a[1], a[3]);
+                    else Drag(a[1], F(a[2]), F(a[3]));
+                    break;
+                case "pinch": Pinch(F(a[1]), F(a[2])); break;
+                case "wait": Engine.Run(F(a[1])); break;
+                case "screen": Screen(); break;
+                case "background": Engine.Focus(false); Engine.Focus(true); Engine.Step(); break;
+                case "quit": Application.Quit(); break;
+                default: output.WriteLine("unknown command: " + a[0] + " (tap X Z, click NAME, drag NAME X Z, drag NAME onto WINDOW, pinch D1 D2, wait S, screen, background, quit)"); break;
+            }
+        }
+        catch (Exception e) when (e is IndexOutOfRangeException || e is FormatException)
+        {
+            output.WriteLine("bad arguments: " + line);
+        }
+        return !Application.quitting;
+    }
+
+    static float F(string s) { return float.Parse(s, inv); }
+
+    #region Pointer
+    static PointerEventData Pointer(Vector2 position) { return new PointerEventData(EventSystem.current) { position = position }; }
+
+    static Vector2 ScreenPosition(GameObject go)
+    {
+        if (go.transform is RectTransform) return go.transform.position;
+        return Camera.main.WorldToScreenPoint(go.transform.position);
+    }
+
+    public static GameObject Find(string name)
+    {
+        return Engine.SceneObjects().FirstOrDefault(g => g.name == name && g.activeInHierarchy);
+    }
+
+    static void Press(Vector2 position, GameObject target)
+    {
+        Input.SetMousePosition(position);
+        Input.SetMouseButton(0, true);
+        PointerEventData data = Pointer(position);
+        ExecuteEvents.ExecuteHierarchy(target, data, ExecuteEvents.pointerDownHandler);
+        Engine.Step();
+        ExecuteEvents.ExecuteHierarchy(target, data, ExecuteEvents.pointerUpHandler);
+        Input.SetMouseButton(0, false);
+        if (target != null && ExecuteEvents.ExecuteHierarchy(target, data, ExecuteEvents.pointerClickHandler) == null)
+            output.WriteLine(target.name + " does not answer a click");
+        Engine.Step();
+    }
+
+    static void Tap(float x, float z)
+    {
+        Camera cam = Camera.main;
+        Vector2 position = cam.WorldToScreenPoint(new Vector3(x, 0f, z));
+        Physics.Raycast(cam.ScreenPointToRay(position), out RaycastHit hit);
+        if (hit.collider == null) output.WriteLine("nothing there");
+        Press(position, hit.collider?.gameObject);
+    }
+
+    static void Click(string name)
+    {
+        GameObject go = Find(name);
+        if (go == null) { output.WriteLine("no active object named " + name); return; }
+        Press(ScreenPosition(go), go);
+    }
+
+    static void Drag(string slot, float x, float z)
+    {
+        GameObject go = Find(slot);
+        if (go == null) { output.WriteLine("no active object named " + slot); return; }
+        Vector2 start = ScreenPosition(go);
+        Vector2 end = Camera.main.WorldToScreenPoint(new Vector3(x, 0f, z));
+        BeginDrag(go, start);
+        ExecuteEvents.ExecuteHierarchy(go, Pointer(end), ExecuteEvents.pointerExitHandler);
+        MoveTo(end);
+        EndDrag(go, end);
+    }
+
+    static void DragOnto(string slot, string window)
+    {
+        GameObject go = Find(slot), target = Find(window);
+        if (go == null || target == null) { output.WriteLine("no active object named " + (go == null ? slot : window)); return; }
+        Vector2 start = ScreenPosition(go), end = ScreenPosition(target);
+        BeginDrag(go, start);
+        ExecuteEvents.ExecuteHierarchy(go, Pointer(end), ExecuteEvents.pointerExitHandler);
+        ExecuteEvents.ExecuteHierarchy(target, Pointer(end), ExecuteEvents.pointerEnterHandler);
+        MoveTo(end);
+        EndDrag(go, end);
+    }
+
+    static void BeginDrag(GameObject go, Vector2 start)
+    {
+        Input.SetMousePosition(start);
+        Input.SetMouseButton(0, true);
+        ExecuteEvents.ExecuteHierarchy(go, Pointer(start), ExecuteEvents.pointerEnterHandler);
+        ExecuteEvents.ExecuteHierarchy(go, Pointer(start), ExecuteEvents.pointerDownHandler);
+        ExecuteEvents.ExecuteHierarchy(go, Pointer(start), ExecuteEvents.beginDragHandler);
+        Engine.Step();
+    }
+
+    static void MoveTo(Vector2 end)
+    {
+        Vector2 from = Input.mousePosition;
+        for (int i = 1; i <= 10; i++)
+        {
+            Input.SetMousePosition(Vector2.Lerp(from, end, i / 10f));
+            Engine.Step();
+        }
+    }
+
+    static void EndDrag(GameObject go, Vector2 end)
+    {
+        ExecuteEvents.ExecuteHierarchy(go, Pointer(end), ExecuteEvents.endDragHandler);
+        Input.SetMouseButton(0, false);
+        Engine.Step();
+    }
+
+    static void Pinch(float d1, float d2)
+    {
+        Vector2 center = new Vector2(UnityEngine.Screen.width / 2f, UnityEngine.Screen.height / 2f);
+        for (int i = 0; i <= 10; i++)
+        {
+            float d = Mathf.Lerp(d1, d2, i / 10f) / 2f;
+            Input.SetTouches(center - Vector2.right * d, center + Vector2.right * d);
+            Engine.Step();
+        }
+        Input.SetTouches();
+        Engine.Step();
+    }
+    #endregion
+
+    static void Screen()
+    {
+        var live = Engine.SceneObjects().Where(g => g.activeInHierarchy).ToArray();
+        foreach (GameObject go in live)
+        {
+            foreach (Text t in go.GetComponents<Text>())
+                if (t.enabled && t.text != "") output.WriteLine("text " + go.name + ": " + t.text.Replace("\n", " "));
+            foreach (Image i in go.GetComponents<Image>())
+                if (i.enabled && i.type == Image.Type.Filled) output.WriteLine("bar " + go.name + ": " + i.fillAmount.ToString("0.00", inv));
+            foreach (Renderer r in go.GetComponents<Renderer>())
+                if (r.isVisible) output.WriteLine("seen " + go.name + " at (" + go.transform.position.x.ToString("0.0", inv) + ", " + go.transform.position.z.ToString("0.0", inv) + ")");
+            foreach (AudioSource s in go.GetComponents<AudioSource>())
+                if (s.isPlaying) output.WriteLine("sound " + s.clip.name);
+        }
+    }
+}

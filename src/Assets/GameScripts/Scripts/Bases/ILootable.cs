@@ -1,0 +1,4 @@
+public interface ILootable {
+    bool IsContainer { get; }
+    Loot LootInfo { get; }
+}

@@ -1,0 +1,1 @@
+public enum GatherType { NONE, Nothing, FISHING }

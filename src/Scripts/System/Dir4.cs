@@ -1,0 +1,1 @@
+public enum Dir4 { Bottm, Top, Left, Right }

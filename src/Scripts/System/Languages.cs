@@ -1,0 +1,1 @@
+public enum Languages { Ru, En, Cn, Ge, Fr, It, Jp, Ko, Sp, MULTI }

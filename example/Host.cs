@@ -77,11 +77,11 @@ public static class Host
         Input.SetMousePosition(position);
         Input.SetMouseButton(0, true);
         PointerEventData data = Pointer(position);
-        ExecuteEvents.ExecuteHierarchy(target, data, ExecuteEvents.pointerDownHandler);
+        bool answered = ExecuteEvents.ExecuteHierarchy(target, data, ExecuteEvents.pointerDownHandler) != null;
         Engine.Step();
         ExecuteEvents.ExecuteHierarchy(target, data, ExecuteEvents.pointerUpHandler);
         Input.SetMouseButton(0, false);
-        if (target != null && ExecuteEvents.ExecuteHierarchy(target, data, ExecuteEvents.pointerClickHandler) == null)
+        if (target != null && ExecuteEvents.ExecuteHierarchy(target, data, ExecuteEvents.pointerClickHandler) == null && !answered)
             output.WriteLine(target.name + " does not answer a click");
         Engine.Step();
     }
@@ -169,6 +169,7 @@ public static class Host
 
     static void Screen()
     {
+        output.WriteLine("scene " + SceneManager.GetActiveScene().name);
         var live = Engine.SceneObjects().Where(g => g.activeInHierarchy).ToArray();
         foreach (GameObject go in live)
         {
@@ -176,6 +177,7 @@ public static class Host
                 if (t.enabled && t.text != "") output.WriteLine("text " + go.name + ": " + t.text.Replace("\n", " "));
             foreach (Image i in go.GetComponents<Image>())
                 if (i.enabled && i.type == Image.Type.Filled) output.WriteLine("bar " + go.name + ": " + i.fillAmount.ToString("0.00", inv));
+                else if (i.enabled && i.color.a < 1f) output.WriteLine("faded " + go.name + ": " + i.color.a.ToString("0.00", inv));
             foreach (Renderer r in go.GetComponents<Renderer>())
                 if (r.isVisible) output.WriteLine("seen " + go.name + " at (" + go.transform.position.x.ToString("0.0", inv) + ", " + go.transform.position.z.ToString("0.0", inv) + ")");
             foreach (AudioSource s in go.GetComponents<AudioSource>())

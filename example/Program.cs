@@ -7,6 +7,7 @@ public static class Program
         Host.Start(args.Length > 0 ? args[0] : "Menu");
         string line;
         while ((line = Console.ReadLine()) != null)
-            if (!Host.Execute(line)) break;
+            if (!Host.Execute(line)) return;
+        Host.Execute("quit");
     }
 }

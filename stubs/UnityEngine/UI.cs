@@ -58,7 +58,7 @@ namespace UnityEngine.UI
         }
     }
 
-    public class Slider : Selectable
+    public class Slider : Selectable, IPointerDownHandler
     {
         [Serializable] public class SliderEvent : UnityEvent<float> { }
 
@@ -80,6 +80,15 @@ namespace UnityEngine.UI
                 m_value = v;
                 m_on_value_changed.Invoke(v);
             }
+        }
+
+        /// <summary>A press on the slider moves its handle under the pointer.</summary>
+        public void OnPointerDown(PointerEventData eventData)
+        {
+            if (!IsInteractable()) return;
+            RectTransform rt = (RectTransform)transform;
+            float width = rt.sizeDelta.x * rt.lossyScale.x;
+            normalizedValue = (eventData.position.x - (rt.position.x - width * rt.pivot.x)) / width;
         }
     }
 

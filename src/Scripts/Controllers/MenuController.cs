@@ -10,6 +10,7 @@ public class MenuController : MonoBehaviour
     public GameObject levels_window, start_window;
     public LevelSelection[] level_buttons;
     public LoadingScreen loading;
+    public Blocker blocker;
     public Animator crossovers;
     
     public Languages Language = Languages.MULTI;
@@ -115,6 +116,8 @@ public class MenuController : MonoBehaviour
 
     public void ShowBlocker(int lvl_req)
     {
+        blocker.SetLevel(lvl_req);
+        blocker.Show();
     }
 
     public void ShowAchievementsUI()

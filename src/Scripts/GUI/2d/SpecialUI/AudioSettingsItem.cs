@@ -61,6 +61,7 @@ public class AudioSettingsItem :MonoBehaviour
 		{
 			StaticData.Sound = this.value;
 		}
+		StaticData.SaveSettings();
 
 	}
 

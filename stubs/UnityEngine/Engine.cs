@@ -69,7 +69,11 @@ namespace UnityEngine
         /// <summary>Forgets every scene object and coroutine (a fresh start of the player).</summary>
         public static void Reset()
         {
-            foreach (GameObject go in scene_objects.ToArray()) go.is_destroyed = true;
+            foreach (GameObject go in scene_objects.ToArray())
+            {
+                go.is_destroyed = true;
+                foreach (Component c in go.components) c.is_destroyed = true;
+            }
             scene_objects.Clear();
             coroutines.Clear();
             destroys.Clear();

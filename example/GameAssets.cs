@@ -11,7 +11,8 @@ public static class GameAssets
     static readonly (string name, float length)[] clips =
     {
         ("MenuMusic", 120f), ("GameMusic", 120f), ("Build", 0.5f), ("PlayerEating", 1f), ("Craft", 0.5f), ("PickStone", 0.4f),
-        ("WoodChop", 0.4f), ("TreeFall", 1.5f), ("Explosion", 1.5f), ("Button", 0.2f)
+        ("WoodChop", 0.4f), ("TreeFall", 1.5f), ("Explosion", 1.5f), ("Button", 0.2f), ("Walk", 0.5f), ("Hurt", 0.4f),
+        ("PickUp", 0.3f), ("Attack", 0.3f), ("Arrow", 0.3f), ("Rain", 10f), ("Lose", 10f), ("Pause", 10f)
     };
 
     public static void Register()
@@ -21,6 +22,7 @@ public static class GameAssets
         foreach (var c in clips) Resources.Register("Sounds/" + c.name, new AudioClip(c.name, c.length));
         Resources.Register("Shaders/Outlined_Diffuse_Bumped", new Shader("Outlined_Diffuse_Bumped"));
         Resources.Register("Data/LocalizationData", Localization());
+        GamePrefabs.Register();
     }
 
     static LocalizationData Localization()

@@ -167,6 +167,8 @@ public static class Host
     }
     #endregion
 
+    static string Path(Transform t) { return t.parent == null ? t.name : Path(t.parent) + "/" + t.name; }
+
     static void Screen()
     {
         output.WriteLine("scene " + SceneManager.GetActiveScene().name);
@@ -179,7 +181,12 @@ public static class Host
                 if (i.enabled && i.type == Image.Type.Filled) output.WriteLine("bar " + go.name + ": " + i.fillAmount.ToString("0.00", inv));
                 else if (i.enabled && i.color.a < 1f) output.WriteLine("faded " + go.name + ": " + i.color.a.ToString("0.00", inv));
             foreach (Renderer r in go.GetComponents<Renderer>())
-                if (r.isVisible) output.WriteLine("seen " + go.name + " at (" + go.transform.position.x.ToString("0.0", inv) + ", " + go.transform.position.z.ToString("0.0", inv) + ")");
+                if (r.isVisible) output.WriteLine("seen " + Path(go.transform) + " at (" + go.transform.position.x.ToString("0.0", inv) + ", " + go.transform.position.z.ToString("0.0", inv) + ")"
+                    + (r.sharedMaterial != null && r.sharedMaterial.shader?.name == "Outlined_Diffuse_Bumped" ? " outlined" : ""));
+            foreach (Image i in go.GetComponents<Image>())
+                if (i.enabled && i.sprite != null) output.WriteLine("image " + go.name + ": " + i.sprite.name);
+            foreach (Light l in go.GetComponents<Light>())
+                if (l.enabled) output.WriteLine("light " + go.name + ": " + l.intensity.ToString("0.00", inv));
             foreach (AudioSource s in go.GetComponents<AudioSource>())
                 if (s.isPlaying) output.WriteLine("sound " + s.clip.name);
         }

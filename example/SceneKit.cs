@@ -9,6 +9,7 @@ public static class SceneKit
     public static GameObject Node(string name, Transform parent, float x = 0, float y = 0, float z = 0)
     {
         GameObject go = new GameObject(name);
+        if (parent is RectTransform) go.AddComponent<RectTransform>();
         go.transform.SetParent(parent, false);
         go.transform.localPosition = new Vector3(x, y, z);
         return go;
@@ -23,6 +24,7 @@ public static class SceneKit
     {
         GameObject go = Node(name, null, UnityEngine.Screen.width / 2f, UnityEngine.Screen.height / 2f);
         go.AddComponent<Canvas>();
+        go.AddComponent<RectTransform>().sizeDelta = new Vector2(UnityEngine.Screen.width, UnityEngine.Screen.height);
         return go;
     }
 

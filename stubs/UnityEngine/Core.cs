@@ -116,6 +116,11 @@ namespace UnityEngine
 
         internal Component AttachNew(Type type)
         {
+            if (type == typeof(RectTransform))
+            {
+                if (!(m_transform is RectTransform)) Engine.MakeRect(this);
+                return m_transform;
+            }
             Component c = (Component)Activator.CreateInstance(type, true);
             c.m_game_object = this;
             if (c is Transform t)

@@ -31,7 +31,7 @@ namespace UnityEngine
             foreach (GameObject go in Engine.SceneObjects())
                 foreach (Renderer r in go.GetComponents<Renderer>())
                 {
-                    bool seen = cam != null && r.m_enabled && go.activeInHierarchy && cam.Sees(r.bounds);
+                    bool seen = cam != null && r.m_enabled && go.activeInHierarchy && !(r is LineRenderer l && l.positionCount == 0) && cam.Sees(r.bounds);
                     if (seen == r.m_visible) continue;
                     r.m_visible = seen;
                     if (go.activeInHierarchy) Engine.SendQuiet(go, seen ? "OnBecameVisible" : "OnBecameInvisible");

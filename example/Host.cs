@@ -38,8 +38,9 @@ public static class Host
                 case "tap": Tap(F(a[1]), F(a[2])); break;
                 case "click": Click(string.Join(" ", a.Skip(1))); break;
                 case "drag":
-                    if (a.Length == 4 && a[2] == "onto") DragOnto(a[1], a[3]);
-                    else Drag(a[1], F(a[2]), F(a[3]));
+                    int onto = System.Array.IndexOf(a, "onto");
+                    if (onto > 1) DragOnto(string.Join(" ", a[1..onto]), string.Join(" ", a[(onto + 1)..]));
+                    else Drag(string.Join(" ", a[1..^2]), F(a[^2]), F(a[^1]));
                     break;
                 case "pinch": Pinch(F(a[1]), F(a[2])); break;
                 case "wait": Engine.Run(F(a[1])); break;
@@ -172,7 +173,7 @@ public static class Host
     static void Screen()
     {
         output.WriteLine("scene " + SceneManager.GetActiveScene().name);
-        var live = Engine.SceneObjects().Where(g => g.activeInHierarchy).ToArray();
+        var live = Engine.SceneObjects().Where(g => g.activeInHierarchy && g.transform.lossyScale.x != 0 && g.transform.lossyScale.y != 0).ToArray();
         foreach (GameObject go in live)
         {
             foreach (Text t in go.GetComponents<Text>())

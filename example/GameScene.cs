@@ -85,9 +85,9 @@ public static class GameScene
 
     static void BuildPlayer()
     {
-        GameObject go = Node("Player", null, 0, 0.5f, 0);
+        GameObject go = Node("Player", null, 0, 0, 0);
         go.layer = GamePrefabs.Player;
-        go.AddComponent<BoxCollider>();
+        go.AddComponent<BoxCollider>().center = new Vector3(0, 0.5f, 0);
         go.AddComponent<MeshRenderer>();
         go.AddComponent<NavMeshAgent>().speed = 5;
         PlayerScript player = go.AddComponent<PlayerScript>();

@@ -173,7 +173,8 @@ public static class Host
     static void Screen()
     {
         output.WriteLine("scene " + SceneManager.GetActiveScene().name);
-        var live = Engine.SceneObjects().Where(g => g.activeInHierarchy && g.transform.lossyScale.x != 0 && g.transform.lossyScale.y != 0).ToArray();
+        var live = Engine.SceneObjects().Where(g => g.activeInHierarchy && g.transform.lossyScale.x != 0 && g.transform.lossyScale.y != 0
+            && g.GetComponentsInParent<CanvasGroup>().All(c => c.alpha > 0)).ToArray();
         foreach (GameObject go in live)
         {
             foreach (Text t in go.GetComponents<Text>())

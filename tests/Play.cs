@@ -28,6 +28,7 @@ public static class Play
         Field(typeof(Local), "user").SetValue(null, new LocalUser());
         ((System.Collections.IDictionary)Field(typeof(Local), "achievements").GetValue(null)).Clear();
         Ads.instance = new Ads();
+        Random.InitState(1);
         output = new StringWriter();
         Host.output = output;
         Host.Start(scene);

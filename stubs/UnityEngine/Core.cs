@@ -198,6 +198,14 @@ namespace UnityEngine
             return default(T);
         }
 
+        public T[] GetComponentsInParent<T>()
+        {
+            List<T> list = new List<T>();
+            for (Transform t = m_transform; t != null; t = t.parent)
+                if (t.gameObject.ActiveChain()) list.AddRange(t.gameObject.GetComponents<T>());
+            return list.ToArray();
+        }
+
         public void SendMessage(string methodName) { SendMessage(methodName, null); }
         public void SendMessage(string methodName, object value)
         {
@@ -240,6 +248,7 @@ namespace UnityEngine
         public T[] GetComponentsInChildren<T>() { return m_game_object.GetComponentsInChildren<T>(false); }
         public T[] GetComponentsInChildren<T>(bool includeInactive) { return m_game_object.GetComponentsInChildren<T>(includeInactive); }
         public T GetComponentInParent<T>() { return m_game_object.GetComponentInParent<T>(); }
+        public T[] GetComponentsInParent<T>() { return m_game_object.GetComponentsInParent<T>(); }
         public void SendMessage(string methodName) { m_game_object.SendMessage(methodName); }
         public void SendMessage(string methodName, object value) { m_game_object.SendMessage(methodName, value); }
     }

@@ -106,7 +106,7 @@ public class IOCollection : MonoBehaviour
 
         if (Social.localUser.authenticated)
         {
-            if (obj.name.ToLower().Contains("block"))
+            if (obj.io_name.ToLower().Contains("block"))
                 Social.ReportProgress("ACHIEVEMENT_BUILDER_ID", 100f, (bool success) => { });
             if (io_id == 28)
                 Social.ReportProgress("ACHIEVEMENT_CAMPFIRE_BUILDER_ID", 100f, (bool success) => { });

@@ -44,20 +44,21 @@ public class PlayerFrame : MonoBehaviour {
     public void AddXP(int add_xp) {
         if (maxed) return;
 
-		xp = Mathf.Clamp(xp + add_xp, 0, CurrentLvlXPTrashold);
+		int next_xp = xp + add_xp - CurrentLvlXPTrashold;
 
-		int next_xp = add_xp - xp;
+		xp = Mathf.Clamp(xp + add_xp, 0, CurrentLvlXPTrashold);
 
 		if (xp < CurrentLvlXPTrashold) {
 			SetXP(xp);
 			return;
 		}
 		if (OnLevelUp != null) OnLevelUp(lvl + 1);
+        SetLvl(lvl + 1);
 		if (xp_to_lvl.Length < lvl) {
             MaxLevel();
             return;
 		}
-        SetLvl(lvl + 1);
+		xp = 0;
 		AddXP(next_xp);
     }
 

@@ -163,6 +163,7 @@ public static class GamePrefabs
                 Item(id, id == BerryBush ? "Berry bush" : "Garden bed", 20, io =>
                 {
                     Building(io);
+                    io.GetComponent<BoxCollider>().size = new Vector3(1, 0.2f, 1);
                     GardenBed bed = io.gameObject.AddComponent<GardenBed>();
                     bed.product = Resources.Load<GameObject>("Items/ITEM" + product).GetComponent<InteractableObject>();
                     bed.time_to_grow = 60;

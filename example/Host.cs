@@ -173,6 +173,10 @@ public static class Host
     static void Screen()
     {
         output.WriteLine("scene " + SceneManager.GetActiveScene().name);
+        Camera cam = Camera.main;
+        TimeController time = UnityEngine.Object.FindObjectOfType<TimeController>();
+        if (time != null) output.WriteLine("clock " + time.GameTime.H.ToString("00") + ":" + time.GameTime.M.ToString("00"));
+        if (cam != null) output.WriteLine("camera at (" + cam.transform.position.x.ToString("0.0", inv) + ", " + cam.transform.position.y.ToString("0.0", inv) + ", " + cam.transform.position.z.ToString("0.0", inv) + ")");
         var live = Engine.SceneObjects().Where(g => g.activeInHierarchy && g.transform.lossyScale.x != 0 && g.transform.lossyScale.y != 0
             && g.GetComponentsInParent<CanvasGroup>().All(c => c.alpha > 0)).ToArray();
         foreach (GameObject go in live)
@@ -189,6 +193,8 @@ public static class Host
                 if (i.enabled && i.sprite != null) output.WriteLine("image " + go.name + ": " + i.sprite.name);
             foreach (Light l in go.GetComponents<Light>())
                 if (l.enabled) output.WriteLine("light " + go.name + ": " + l.intensity.ToString("0.00", inv));
+            foreach (Animator a in go.GetComponents<Animator>())
+                if (a.enabled && a.currentClip != null) output.WriteLine("animation " + Path(go.transform) + ": " + a.currentClip.name);
             foreach (AudioSource s in go.GetComponents<AudioSource>())
                 if (s.isPlaying) output.WriteLine("sound " + s.clip.name);
         }

@@ -191,6 +191,10 @@ public static class Host
                     + (r.sharedMaterial != null && r.sharedMaterial.shader?.name == "Outlined_Diffuse_Bumped" ? " outlined" : ""));
             foreach (Image i in go.GetComponents<Image>())
                 if (i.enabled && i.sprite != null) output.WriteLine("image " + go.name + ": " + i.sprite.name);
+            foreach (Button b in go.GetComponents<Button>())
+                if (b.enabled) output.WriteLine("button " + go.name + (b.interactable ? "" : " (disabled)"));
+            foreach (Slider sl in go.GetComponents<Slider>())
+                output.WriteLine("slider " + go.name + ": " + sl.value.ToString("0.00", inv));
             foreach (Light l in go.GetComponents<Light>())
                 if (l.enabled) output.WriteLine("light " + go.name + ": " + l.intensity.ToString("0.00", inv));
             foreach (Animator a in go.GetComponents<Animator>())

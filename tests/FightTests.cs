@@ -98,10 +98,13 @@ public class FightTests
         Play.Start("Game");
         Equip(GamePrefabs.Bow);
         player.backpack.Add(GamePrefabs.Arrow);
-        Enemy wolf = Spawn(1, 0, 9);
+        Enemy wolf = Spawn(1, 0, 12);
         wolf.target_find_distance = 1;
-        Play.Do("wait 0.1", Tap(wolf.transform), "click Option 1", "wait 3");
-        Assert.True(wolf.transform.position.z < 3, "wolf at " + wolf.transform.position);
+        Play.Do("wait 0.1", Tap(wolf.transform), "click Option 1", "wait 2");
+        Assert.False(wolf.BehaviourActivated);
+        Play.Do("wait 0.5");
+        Assert.Equal(22f, wolf.current_hp);
+        Assert.True(wolf.BehaviourActivated);
     }
 
     [Fact]

@@ -4,8 +4,6 @@ using System.Reflection;
 using UnityEngine;
 using UnityEngine.SocialPlatforms;
 
-[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
-
 /// <summary>The game run through the example as a user runs it: typed commands in, what prints out.</summary>
 public static class Play
 {

@@ -79,6 +79,7 @@ namespace UnityEngine
             destroys.Clear();
             end_of_frame = null;
             Time.Reset();
+            Input.Reset();
             Application.quitting = false;
         }
         #endregion

@@ -65,6 +65,14 @@ namespace UnityEngine
         public static void PressKey(KeyCode key) { keys_down.Add(key); }
         #endregion
 
+        internal static void Reset()
+        {
+            mouse_position = last_mouse_position = Vector3.zero;
+            held = new bool[3];
+            current_touches = new Touch[0];
+            EndFrame();
+        }
+
         internal static void EndFrame()
         {
             last_mouse_position = mouse_position;

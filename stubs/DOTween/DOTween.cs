@@ -8,9 +8,9 @@ using Object = UnityEngine.Object;
 
 namespace DG.Tweening
 {
-    public enum LoopType { Restart, Yoyo, Incremental }
+    public enum LoopType { Restart, Yoyo }
 
-    public enum Ease { Unset, Linear, InSine, OutSine, InOutSine, InQuad, OutQuad, InOutQuad, InCubic, OutCubic, InOutCubic }
+    public enum Ease { Linear, InSine, OutQuad }
 
     public delegate void TweenCallback();
 
@@ -29,13 +29,6 @@ namespace DG.Tweening
         internal bool started;
         internal bool killed;
 
-        public bool IsActive() { return !killed; }
-        public void Kill(bool complete = false)
-        {
-            if (complete && !killed) Finish();
-            killed = true;
-        }
-
         internal void Finish()
         {
             apply(Evaluate(loop_type == LoopType.Yoyo && loops % 2 == 0 ? 0f : 1f));
@@ -49,13 +42,6 @@ namespace DG.Tweening
             {
                 case Ease.Linear: return t;
                 case Ease.InSine: return 1f - Mathf.Cos(t * Mathf.PI / 2f);
-                case Ease.OutSine: return Mathf.Sin(t * Mathf.PI / 2f);
-                case Ease.InOutSine: return -(Mathf.Cos(Mathf.PI * t) - 1f) / 2f;
-                case Ease.InQuad: return t * t;
-                case Ease.InOutQuad: return t < 0.5f ? 2f * t * t : 1f - Mathf.Pow(-2f * t + 2f, 2f) / 2f;
-                case Ease.InCubic: return t * t * t;
-                case Ease.OutCubic: return 1f - Mathf.Pow(1f - t, 3f);
-                case Ease.InOutCubic: return t < 0.5f ? 4f * t * t * t : 1f - Mathf.Pow(-2f * t + 2f, 3f) / 2f;
                 default: return 1f - (1f - t) * (1f - t);
             }
         }
@@ -96,14 +82,6 @@ namespace DG.Tweening
             tweens.Add(tween);
             return tween;
         }
-
-        public static int Kill(object target, bool complete = false)
-        {
-            int killed = 0;
-            foreach (Tween t in tweens.ToArray())
-                if (!t.killed && ReferenceEquals(t.target, target)) { t.Kill(complete); killed++; }
-            return killed;
-        }
     }
 
     public class TweenRunner : MonoBehaviour
@@ -142,7 +120,6 @@ namespace DG.Tweening
         {
             return DOTween.To(target, () => target.localPosition.y, v => target.localPosition = new Vector3(target.localPosition.x, v, target.localPosition.z), endValue, duration, Lerp);
         }
-        public static Tweener DOMove(this Transform target, Vector3 endValue, float duration) { return DOTween.To(target, () => target.position, v => target.position = v, endValue, duration, Lerp); }
         public static Tweener DOFade(this CanvasGroup target, float endValue, float duration) { return DOTween.To(target, () => target.alpha, v => target.alpha = v, endValue, duration, Lerp); }
         public static Tweener DOFade(this Graphic target, float endValue, float duration)
         {

@@ -70,7 +70,6 @@ namespace UnityEngine
     public class Shader : Object
     {
         public Shader(string name) { this.name = name; }
-        public static Shader Find(string name) { return Resources.Load<Shader>("Shaders/" + name) ?? new Shader(name); }
     }
 
     public class Material : Object
@@ -93,7 +92,6 @@ namespace UnityEngine
         public Color GetColor(string name) { return colors.TryGetValue(name, out Color c) ? c : Color.white; }
         public void SetFloat(string name, float value) { floats[name] = value; }
         public float GetFloat(string name) { return floats.TryGetValue(name, out float f) ? f : 0f; }
-        public bool HasProperty(string name) { return colors.ContainsKey(name) || floats.ContainsKey(name); }
     }
 
     public class AsyncOperation : YieldInstruction
@@ -101,7 +99,6 @@ namespace UnityEngine
         internal float m_progress;
         public bool isDone { get; internal set; }
         public float progress { get { return m_progress; } }
-        public bool allowSceneActivation { get; set; } = true;
     }
 
     public sealed class PlayerPrefsException : Exception
@@ -148,10 +145,7 @@ namespace UnityEngine.SceneManagement
     public struct Scene
     {
         public string name { get; internal set; }
-        public bool IsValid() { return name != null; }
     }
-
-    public enum LoadSceneMode { Single, Additive }
 
     public static class SceneManager
     {
@@ -171,7 +165,6 @@ namespace UnityEngine.SceneManagement
             Engine.end_of_frame -= Tick;
             Engine.end_of_frame += Tick;
         }
-        public static void LoadScene(string sceneName, LoadSceneMode mode) { LoadScene(sceneName); }
 
         public static AsyncOperation LoadSceneAsync(string sceneName)
         {

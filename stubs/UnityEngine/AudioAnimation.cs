@@ -11,7 +11,6 @@ namespace UnityEngine
         public AudioClip clip;
         public bool loop;
         public bool playOnAwake = true;
-        public bool mute;
         public float pitch = 1f;
         float m_volume = 1f;
         [NonSerialized] bool m_playing;
@@ -28,12 +27,6 @@ namespace UnityEngine
             m_playing = true;
             m_paused = false;
             m_time = 0f;
-        }
-        public void PlayOneShot(AudioClip shot) { PlayOneShot(shot, 1f); }
-        public void PlayOneShot(AudioClip shot, float volumeScale)
-        {
-            if (clip == null) clip = shot;
-            Play();
         }
         public void Stop() { m_playing = false; m_paused = false; m_time = 0f; }
         public void Pause() { m_paused = true; }
@@ -52,12 +45,6 @@ namespace UnityEngine
         }
     }
 
-    public class AudioListener : Behaviour
-    {
-        public static float volume = 1f;
-        public static bool pause;
-    }
-
     public class RuntimeAnimatorController : Object
     {
         public AnimationClip[] animationClips = new AnimationClip[0];
@@ -72,7 +59,6 @@ namespace UnityEngine
         public float speed = 1f;
         [NonSerialized] Dictionary<string, bool> bools = new Dictionary<string, bool>();
         [NonSerialized] Dictionary<string, float> floats = new Dictionary<string, float>();
-        [NonSerialized] Dictionary<string, int> ints = new Dictionary<string, int>();
         [NonSerialized] HashSet<string> triggers = new HashSet<string>();
         [NonSerialized] AnimationClip current;
         [NonSerialized] float clip_time;
@@ -89,14 +75,11 @@ namespace UnityEngine
             floats[name] = dampTime <= 0f ? value : Mathf.Lerp(from, value, Mathf.Clamp01(deltaTime / dampTime));
         }
         public float GetFloat(string name) { return floats.TryGetValue(name, out float v) ? v : 0f; }
-        public void SetInteger(string name, int value) { ints[name] = value; }
-        public int GetInteger(string name) { return ints.TryGetValue(name, out int v) ? v : 0; }
         public void SetTrigger(string name)
         {
             if (Find(name) != null && isActiveAndEnabled) Begin(Find(name));
             else triggers.Add(name);
         }
-        public void ResetTrigger(string name) { triggers.Remove(name); }
         public void Play(string stateName)
         {
             AnimationClip clip = Find(stateName);

@@ -242,8 +242,7 @@ namespace UnityEngine
             }
             object y = co.routine.Current;
             co.waiting = y;
-            if (y is WaitForSeconds w) { co.resume_time = Time.time + w.seconds; co.resume_realtime = false; }
-            else if (y is WaitForSecondsRealtime r) { co.resume_time = Time.unscaledTime + r.seconds; co.resume_realtime = true; }
+            if (y is WaitForSeconds w) co.resume_time = Time.time + w.seconds;
             else if (y is IEnumerator nested) co.waiting = StartCoroutine(co.owner, nested, null);
         }
 
@@ -253,7 +252,7 @@ namespace UnityEngine
             if (y is WaitForEndOfFrame) return end_of_frame_phase;
             if (end_of_frame_phase) return false;
             if (co.last_frame == Time.frameCount) return false;
-            if (y is WaitForSeconds || y is WaitForSecondsRealtime) return (co.resume_realtime ? Time.unscaledTime : Time.time) >= co.resume_time - 1e-5f;
+            if (y is WaitForSeconds) return Time.time >= co.resume_time - 1e-5f;
             if (y is Coroutine c) return c.finished;
             if (y is AsyncOperation ao) return ao.isDone;
             return true;
@@ -464,13 +463,10 @@ namespace UnityEngine
 
         public static float time { get; private set; }
         public static float unscaledTime { get; private set; }
-        public static float realtimeSinceStartup { get { return unscaledTime; } }
-        public static float timeSinceLevelLoad { get { return time; } }
         public static int frameCount { get; private set; }
         public static float fixedDeltaTime { get; set; } = 0.02f;
         public static float unscaledDeltaTime { get { return m_delta; } }
         public static float deltaTime { get { return in_fixed ? fixedDeltaTime * m_time_scale : m_delta * m_time_scale; } }
-        public static float fixedTime { get { return time; } }
         public static float timeScale { get { return m_time_scale; } set { m_time_scale = Mathf.Max(0f, value); } }
 
         internal static void BeginFrame(float dt)
@@ -512,8 +508,6 @@ namespace UnityEngine
     {
         public static SystemLanguage systemLanguage = SystemLanguage.English;
         public static bool quitting;
-        public static bool isPlaying { get { return true; } }
-        public static int targetFrameRate { get; set; } = -1;
 
         public static void Quit()
         {

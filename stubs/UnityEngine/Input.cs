@@ -1,19 +1,11 @@
 // Stand-in for Unity's input (UnityEngine): mouse and touch state that the host sets between frames.
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
-
     public struct Touch
     {
-        public int fingerId { get; set; }
         public Vector2 position { get; set; }
-        public Vector2 deltaPosition { get; set; }
-        public TouchPhase phase { get; set; }
     }
-
-    public enum KeyCode { None = 0, Escape = 27, Space = 32, Mouse0 = 323, Mouse1 = 324 }
 
     public static class Input
     {
@@ -21,13 +13,11 @@ namespace UnityEngine
         static Vector3 last_mouse_position;
         static bool[] held = new bool[3], down = new bool[3], up = new bool[3];
         static Touch[] current_touches = new Touch[0];
-        static HashSet<KeyCode> keys_down = new HashSet<KeyCode>();
 
         public static Vector3 mousePosition { get { return mouse_position; } }
         public static bool GetMouseButton(int button) { return held[button]; }
         public static bool GetMouseButtonDown(int button) { return down[button]; }
         public static bool GetMouseButtonUp(int button) { return up[button]; }
-        public static bool GetKeyDown(KeyCode key) { return keys_down.Contains(key); }
         public static float GetAxis(string axisName)
         {
             if (axisName == "Mouse X") return (mouse_position.x - last_mouse_position.x) * 0.1f;
@@ -36,7 +26,6 @@ namespace UnityEngine
         }
         public static int touchCount { get { return current_touches.Length; } }
         public static Touch[] touches { get { return (Touch[])current_touches.Clone(); } }
-        public static Touch GetTouch(int index) { return current_touches[index]; }
 
         #region Host calls
         public static void SetMousePosition(Vector3 position) { mouse_position = position; }
@@ -48,21 +37,9 @@ namespace UnityEngine
         }
         public static void SetTouches(params Vector2[] positions)
         {
-            Touch[] next = new Touch[positions.Length];
-            for (int i = 0; i < positions.Length; i++)
-            {
-                bool known = i < current_touches.Length;
-                next[i] = new Touch
-                {
-                    fingerId = i,
-                    position = positions[i],
-                    deltaPosition = known ? positions[i] - current_touches[i].position : Vector2.zero,
-                    phase = known ? TouchPhase.Moved : TouchPhase.Began
-                };
-            }
-            current_touches = next;
+            current_touches = new Touch[positions.Length];
+            for (int i = 0; i < positions.Length; i++) current_touches[i] = new Touch { position = positions[i] };
         }
-        public static void PressKey(KeyCode key) { keys_down.Add(key); }
         #endregion
 
         internal static void Reset()
@@ -77,7 +54,6 @@ namespace UnityEngine
         {
             last_mouse_position = mouse_position;
             for (int i = 0; i < 3; i++) down[i] = up[i] = false;
-            keys_down.Clear();
         }
     }
 }

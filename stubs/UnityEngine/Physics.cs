@@ -17,7 +17,6 @@ namespace UnityEngine
     public class Collider : Component
     {
         bool m_enabled = true;
-        public bool isTrigger;
         public bool enabled { get { return m_enabled; } set { m_enabled = value; } }
         public virtual Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
 
@@ -41,11 +40,6 @@ namespace UnityEngine
     public class Collider2D : Behaviour
     {
         public virtual Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
-        public bool OverlapPoint(Vector2 point)
-        {
-            Bounds b = bounds;
-            return point.x >= b.min.x && point.x <= b.max.x && point.y >= b.min.y && point.y <= b.max.y;
-        }
     }
 
     public class BoxCollider2D : Collider2D
@@ -60,7 +54,6 @@ namespace UnityEngine
         public Collider collider { get; internal set; }
         public Vector3 point { get; internal set; }
         public float distance { get; internal set; }
-        public Vector3 normal { get; internal set; }
         public Transform transform { get { return collider?.transform; } }
     }
 
@@ -89,7 +82,7 @@ namespace UnityEngine
                 d = Mathf.Max(d, 0f);
                 if (d > maxDistance || (found && d >= hitInfo.distance)) continue;
                 found = true;
-                hitInfo = new RaycastHit { collider = c, distance = d, point = ray.GetPoint(d), normal = -ray.direction };
+                hitInfo = new RaycastHit { collider = c, distance = d, point = ray.GetPoint(d) };
             }
             return found;
         }
@@ -119,17 +112,12 @@ namespace UnityEngine
     public class NavMeshAgent : Behaviour
     {
         public float speed = 3.5f;
-        public float stoppingDistance;
-        public bool updateRotation = true;
         [NonSerialized] Vector3 m_destination;
         [NonSerialized] bool m_has_path;
         [NonSerialized] Vector3 m_velocity;
 
-        public Vector3 destination { get { return m_destination; } set { SetDestination(value); } }
         public Vector3 velocity { get { return m_velocity; } }
-        public bool hasPath { get { return m_has_path; } }
         public float remainingDistance { get { return m_has_path ? Vector3.Distance(transform.position, m_destination) : 0f; } }
-        public bool isStopped { get; set; }
 
         public bool SetDestination(Vector3 target)
         {
@@ -139,31 +127,25 @@ namespace UnityEngine
             return true;
         }
 
-        public void ResetPath() { m_has_path = false; m_velocity = Vector3.zero; }
-
         internal override void EngineDisable() { m_velocity = Vector3.zero; }
 
         internal override void EngineUpdate()
         {
             m_velocity = Vector3.zero;
-            if (!m_has_path || isStopped) return;
+            if (!m_has_path) return;
             Vector3 position = transform.position;
             Vector3 to = m_destination - position;
             float step = speed * Time.deltaTime;
-            if (to.magnitude <= Mathf.Max(stoppingDistance, 0.001f)) return;
+            if (to.magnitude <= 0.001f) return;
             Vector3 next = Vector3.MoveTowards(position, m_destination, step);
             if (Time.deltaTime > 0f) m_velocity = (next - position) / Time.deltaTime;
             transform.position = next;
             Vector3 flat = new Vector3(to.x, 0f, to.z);
-            if (updateRotation && flat.sqrMagnitude > 0.0001f) transform.rotation = Quaternion.LookRotation(flat);
+            if (flat.sqrMagnitude > 0.0001f) transform.rotation = Quaternion.LookRotation(flat);
         }
     }
 
-    public class NavMeshObstacle : Behaviour
-    {
-        public bool carving;
-        public Vector3 size = Vector3.one;
-    }
+    public class NavMeshObstacle : Behaviour { }
 
     public enum NavMeshPathStatus { PathComplete, PathPartial, PathInvalid }
 
@@ -172,13 +154,10 @@ namespace UnityEngine
         internal Vector3[] m_corners = new Vector3[0];
         public Vector3[] corners { get { return m_corners; } }
         public NavMeshPathStatus status { get; internal set; } = NavMeshPathStatus.PathInvalid;
-        public void ClearCorners() { m_corners = new Vector3[0]; }
     }
 
     public static class NavMesh
     {
-        public const int AllAreas = -1;
-
         public static bool CalculatePath(Vector3 sourcePosition, Vector3 targetPosition, int areaMask, NavMeshPath path)
         {
             path.m_corners = new[] { sourcePosition, targetPosition };

@@ -14,7 +14,6 @@ namespace UnityEngine
         public Bounds localBounds = new Bounds(Vector3.zero, Vector3.one);
         public int sortingOrder;
         public int sortingLayerID;
-        public string sortingLayerName = "Default";
         [NonSerialized] bool m_visible;
 
         public bool enabled { get { return m_enabled; } set { m_enabled = value; } }
@@ -45,25 +44,21 @@ namespace UnityEngine
     {
         public Sprite sprite;
         public Color color = Color.white;
-        public bool flipX, flipY;
     }
 
     public class LineRenderer : Renderer
     {
         Vector3[] m_positions = new Vector3[0];
         public Color startColor = Color.white, endColor = Color.white;
-        public float startWidth = 1f, endWidth = 1f;
 
         public int positionCount { get { return m_positions.Length; } set { Array.Resize(ref m_positions, value); } }
         public void SetVertexCount(int count) { positionCount = count; }
         public void SetPosition(int index, Vector3 position) { m_positions[index] = position; }
-        public Vector3 GetPosition(int index) { return m_positions[index]; }
         public void SetPositions(Vector3[] positions)
         {
             for (int i = 0; i < Mathf.Min(positions.Length, m_positions.Length); i++) m_positions[i] = positions[i];
         }
         public void SetColors(Color start, Color end) { startColor = start; endColor = end; }
-        public void SetWidth(float start, float end) { startWidth = start; endWidth = end; }
     }
 
     public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
@@ -72,37 +67,25 @@ namespace UnityEngine
     {
         public string text = "";
         public TextAnchor anchor;
-        public Color color = Color.white;
-        public int fontSize;
     }
-
-    public enum LightType { Spot, Directional, Point, Area }
 
     public class Light : Behaviour
     {
         public float intensity = 1f;
-        public Color color = Color.white;
-        public float range = 10f;
-        public LightType type = LightType.Point;
     }
 
     public static class RenderSettings
     {
-        public static bool fog;
         public static float fogDensity = 0.01f;
         public static Color fogColor = Color.gray;
         public static float ambientIntensity = 1f;
-        public static Color ambientLight = Color.gray;
     }
 
     public class Camera : Behaviour
     {
         public float orthographicSize = 5f;
-        public bool orthographic = true;
-        public float fieldOfView = 60f;
         public float nearClipPlane = 0.3f;
         public float farClipPlane = 1000f;
-        public Color backgroundColor = Color.black;
 
         /// <summary>The first enabled camera tagged MainCamera.</summary>
         public static Camera main
@@ -162,20 +145,14 @@ namespace UnityEngine
         }
     }
 
-    public enum RenderMode { ScreenSpaceOverlay, ScreenSpaceCamera, WorldSpace }
-
     public class Canvas : Behaviour
     {
         public Camera worldCamera;
-        public RenderMode renderMode;
-        public int sortingOrder;
     }
 
     public class CanvasGroup : Behaviour
     {
         float m_alpha = 1f;
-        public bool interactable = true;
-        public bool blocksRaycasts = true;
         public float alpha { get { return m_alpha; } set { m_alpha = Mathf.Clamp01(value); } }
     }
 

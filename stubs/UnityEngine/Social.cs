@@ -11,7 +11,6 @@ namespace UnityEngine.SocialPlatforms
     {
         bool authenticated { get; }
         string userName { get; }
-        string id { get; }
         void Authenticate(Action<bool> callback);
     }
 
@@ -26,7 +25,6 @@ namespace UnityEngine.SocialPlatforms
     {
         public bool authenticated { get; private set; }
         public string userName { get { return "Local player"; } }
-        public string id { get { return "0"; } }
 
         public void Authenticate(Action<bool> callback)
         {

@@ -13,27 +13,20 @@ namespace UnityEngine.UI
         public virtual Color color { get { return m_Color; } set { m_Color = value; } }
     }
 
-    public class MaskableGraphic : Graphic
-    {
-        public bool maskable = true;
-    }
+    public class MaskableGraphic : Graphic { }
 
     public class Image : MaskableGraphic
     {
         public enum Type { Simple, Sliced, Tiled, Filled }
         public Sprite sprite;
         public Type type;
-        public bool preserveAspect;
         float m_fill_amount = 1f;
         public float fillAmount { get { return m_fill_amount; } set { m_fill_amount = Mathf.Clamp01(value); } }
-        public Sprite overrideSprite { get { return sprite; } set { sprite = value; } }
     }
 
     public class Text : MaskableGraphic
     {
         public string m_Text = "";
-        public int fontSize = 14;
-        public TextAnchor alignment;
         public virtual string text { get { return m_Text; } set { m_Text = value ?? ""; } }
     }
 
@@ -64,7 +57,6 @@ namespace UnityEngine.UI
 
         public float minValue;
         public float maxValue = 1f;
-        public bool wholeNumbers;
         float m_value;
         SliderEvent m_on_value_changed = new SliderEvent();
 
@@ -75,7 +67,7 @@ namespace UnityEngine.UI
             get { return m_value; }
             set
             {
-                float v = Mathf.Clamp(wholeNumbers ? Mathf.Round(value) : value, minValue, maxValue);
+                float v = Mathf.Clamp(value, minValue, maxValue);
                 if (v == m_value) return;
                 m_value = v;
                 m_on_value_changed.Invoke(v);
@@ -92,11 +84,7 @@ namespace UnityEngine.UI
         }
     }
 
-    public class ScrollRect : UIBehaviour
-    {
-        public RectTransform content;
-        public bool horizontal = true, vertical = true;
-    }
+    public class ScrollRect : UIBehaviour { }
 
     public abstract class LayoutGroup : UIBehaviour { }
 

@@ -2,11 +2,10 @@ using System.Globalization;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static Play;
 
 public class FightTests
 {
-    static PlayerScript player { get { return MainController.Instance.player; } }
-    static System.Collections.Generic.List<int> bag { get { return player.backpack.GetContainer(); } }
 
     static Enemy Spawn(int id, float x, float z)
     {

@@ -2,11 +2,10 @@ using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static Play;
 
 public class GameTests
 {
-    static PlayerScript player { get { return MainController.Instance.player; } }
-    static System.Collections.Generic.List<int> bag { get { return player.backpack.GetContainer(); } }
 
     static void Near(float x, float z, Vector3 p) { Assert.True(Mathf.Abs(p.x - x) < 0.5f && Mathf.Abs(p.z - z) < 0.5f, "at " + p); }
 

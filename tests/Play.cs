@@ -53,6 +53,9 @@ public static class Play
         return output.ToString();
     }
 
+    public static PlayerScript player { get { return MainController.Instance.player; } }
+    public static System.Collections.Generic.List<int> bag { get { return player.backpack.GetContainer(); } }
+
     public static T Get<T>(string name) where T : Component
     {
         return Engine.SceneObjects().First(g => g.name == name).GetComponent<T>();

@@ -3,11 +3,10 @@ using System.Linq;
 using Tutorial;
 using UnityEngine;
 using Xunit;
+using static Play;
 
 public class WorldTests
 {
-    static PlayerScript player { get { return MainController.Instance.player; } }
-    static System.Collections.Generic.List<int> bag { get { return player.backpack.GetContainer(); } }
 
     static string Use(int id)
     {

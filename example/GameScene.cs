@@ -19,6 +19,8 @@ public static class GameScene
         Source(music, "Sounds/GameMusic", true, true);
         music.AddComponent<MainMusic>().playOnAwake = true;
         EventSystem();
+        // The fields are gathered first: the Game object is created last, so that MainController.Awake runs after
+        // every other object of the scene has woken.
         main = new MainController();
         main.path_serch_layer_allowed = (1 << Ground) | (1 << Water);
         main.fishing_results_id = new[] { Fish, Fish, Meat };
@@ -41,7 +43,7 @@ public static class GameScene
         trigger.triggers.Add(entry);
     }
 
-    public static void Set(object target, string field, object value)
+    static void Set(object target, string field, object value)
     {
         target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(target, value);
     }

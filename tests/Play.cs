@@ -22,14 +22,20 @@ public static class Play
     {
         PlayerPrefs.path = prefs;
         foreach (var (type, name, value) in statics) Field(type, name).SetValue(null, value);
-        Social.Active = new Local();
-        Field(typeof(Local), "user").SetValue(null, new LocalUser());
-        ((System.Collections.IDictionary)Field(typeof(Local), "achievements").GetValue(null)).Clear();
+        SignOut();
         Ads.instance = new Ads();
         Random.InitState(1);
         output = new StringWriter();
         Host.output = output;
         Host.Start(scene);
+    }
+
+    /// <summary>The local social platform as at the program's start: nobody signed in, nothing reported.</summary>
+    public static void SignOut()
+    {
+        Social.Active = new Local();
+        Field(typeof(Local), "user").SetValue(null, new LocalUser());
+        ((System.Collections.IDictionary)Field(typeof(Local), "achievements").GetValue(null)).Clear();
     }
 
     static readonly (System.Type, string, object)[] statics =

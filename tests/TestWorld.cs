@@ -12,8 +12,7 @@ public abstract class TestWorld {
 		PlayerPrefs.path = System.IO.Path.GetTempPath() + System.Guid.NewGuid() + ".json";
 		PlayerPrefs.Reload();
 		Debug.sink = (type, line) => log.Add(line);
-		Social.Active = new UnityEngine.SocialPlatforms.Local();
-		Social.localUser.GetType().GetProperty("authenticated").SetValue(Social.localUser, false);
+		Play.SignOut();
 		Screen.width = 1280;
 		Screen.height = 720;
 	}

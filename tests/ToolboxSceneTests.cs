@@ -14,7 +14,7 @@ public class ToolboxSceneTests : TestWorld {
 		var go = new GameObject("label");
 		go.transform.position = new Vector3(10, 0);
 		foreach (string n in new[] { "_left", "_mid", "_right" }) Art(n, 1).transform.parent = go.transform;
-		new GameObject("_textM", typeof(TextMesh), typeof(MeshRenderer)).transform.parent = go.transform;
+		new GameObject("_textM", typeof(TextMesh)).transform.parent = go.transform;
 		var ind = go.AddComponent<Indicator>();
 		ind.BaseScaleX = 1;
 		ind.WidthMultipler = 0.5f;
@@ -45,6 +45,13 @@ public class ToolboxSceneTests : TestWorld {
 		Indicator ind = Label(Indicator.Anchor.mid);
 		Assert.Equal("abcd", ind.GetComponentInChildren<TextMesh>().text);
 		Assert.Equal(3, ind.transform.Find("_mid").localScale.x);
+		var other = new GameObject("other");
+		other.SetActive(false);
+		var info = other.AddComponent<CameraInfo>();
+		info.cam = other.AddComponent<Camera>();
+		info.cam.orthographicSize = 2;
+		other.SetActive(true);
+		Near(new Vector3(0.4f * w, 4), CameraInfo.bounds.size);
 	}
 
 	[Theory]

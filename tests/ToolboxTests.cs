@@ -10,10 +10,12 @@ public class ToolboxTests : TestWorld {
 
 	[Fact]
 	public void T1_border_overlaps() {
-		Border a = Box(0, 0, 4, 2);
-		Assert.True(a.OverlapPoint(new Vector2(1.5f, -0.5f)));
-		Assert.True(a.OverlapBorder(Box(3, 1, 4, 2)));
-		Assert.True(a.OverlapLine(new Vector2(-5, 0), new Vector2(5, 0.5f)));
+		Border a = Box(10, 5, 2, 2);
+		Assert.True(a.OverlapPoint(new Vector2(10.5f, 4.5f)));
+		Assert.False(a.OverlapPoint(Vector2.zero));
+		Assert.True(a.OverlapBorder(Box(11, 6, 4, 2)));
+		Assert.True(a.OverlapLine(new Vector2(9.5f, 5), new Vector2(10.5f, 5)));
+		Assert.False(a.OverlapLine(new Vector2(-0.5f, 0), new Vector2(0.5f, 0)));
 	}
 
 	[Theory]
@@ -38,6 +40,8 @@ public class ToolboxTests : TestWorld {
 	public void T2_numeric_funcs() {
 		Assert.Equal(12UL, NumericFuncs.gcd(84, 36));
 		Assert.Equal(4UL, NumericFuncs.pows(3, 4, 7));
+		Assert.Equal(0UL, NumericFuncs.pows(10, 2, 10));
+		Assert.Equal(3UL, NumericFuncs.mul(10, 1, 7));
 		Assert.Equal(10, NumericFuncs.DigitSum(1234));
 		Assert.True(NumericFuncs.Prime(97));
 		Assert.True(NumericFuncs.PrimeFerma(101));
@@ -164,6 +168,7 @@ public class ToolboxTests : TestWorld {
 	}
 
 	static WorldButton Button() {
+		Cam();
 		var b = new GameObject("button", typeof(SpriteRenderer)).AddComponent<WorldButton>();
 		b.OnDown += x => Debug.Log("down");
 		b.OnUp += x => Debug.Log("up");
@@ -173,14 +178,20 @@ public class ToolboxTests : TestWorld {
 		return b;
 	}
 
+	// The screen's middle is the button at the origin; its corner is off the button.
+	static void Mouse(bool pressed, bool over = true) {
+		Input.SetMousePosition(over ? new Vector3(Screen.width / 2, Screen.height / 2) : Vector3.zero);
+		Input.SetMouseButton(0, pressed);
+		Engine.Step();
+	}
+
 	[Fact]
 	public void T6_world_button_press() {
 		WorldButton b = Button();
 		var sr = b.GetComponent<SpriteRenderer>();
-		b.SendMessage("OnMouseDown");
+		Mouse(true);
 		Assert.Equal(Color.gray, sr.color);
-		b.SendMessage("OnMouseUp");
-		b.SendMessage("OnMouseUpAsButton");
+		Mouse(false);
 		Assert.Equal(Color.white, sr.color);
 		Assert.Equal(new[] { "down", "up" }, log);
 	}
@@ -190,11 +201,13 @@ public class ToolboxTests : TestWorld {
 		WorldButton b = Button();
 		var sr = b.GetComponent<SpriteRenderer>();
 		b.Lock();
-		foreach (string m in new[] { "OnMouseDown", "OnMouseUp", "OnMouseUpAsButton" }) b.SendMessage(m);
+		Mouse(true);
+		Mouse(false);
 		Assert.Equal(Color.gray, sr.color);
 		b.Unlock();
 		b.Animate = false;
-		b.SendMessage("OnMouseDown");
+		Mouse(true);
+		Mouse(false, over: false);
 		Assert.Equal(Color.white, sr.color);
 		Assert.Equal(new[] { "locked down", "locked up", "down" }, log);
 	}

@@ -45,6 +45,7 @@ namespace UnityEngine
                 Each(b => (b as MonoBehaviour)?.Message("FixedUpdate"));
                 Time.in_fixed = false;
             }
+            Input.SendMouseEvents();
             Each(b => { if (b.started) (b as MonoBehaviour)?.Message("Update"); });
             RunCoroutines(false);
             Each(b => b.EngineUpdate());

@@ -1,4 +1,5 @@
-// Stand-in for Unity's input (UnityEngine): mouse and touch state that the host sets between frames.
+// Stand-in for Unity's input (UnityEngine): mouse and touch state that the host sets between frames,
+// and the OnMouse messages sent from it.
 
 namespace UnityEngine
 {
@@ -13,6 +14,7 @@ namespace UnityEngine
         static Vector3 last_mouse_position;
         static bool[] held = new bool[3], down = new bool[3], up = new bool[3];
         static Touch[] current_touches = new Touch[0];
+        static GameObject mouse_target;
 
         public static Vector3 mousePosition { get { return mouse_position; } }
         public static bool GetMouseButton(int button) { return held[button]; }
@@ -47,7 +49,28 @@ namespace UnityEngine
             mouse_position = last_mouse_position = Vector3.zero;
             held = new bool[3];
             current_touches = new Touch[0];
+            mouse_target = null;
             EndFrame();
+        }
+
+        /// <summary>As Unity: OnMouseDown to the object under the mouse, OnMouseUp (and OnMouseUpAsButton if still over it) to that object.</summary>
+        internal static void SendMouseEvents()
+        {
+            if (!down[0] && !up[0]) return;
+            Camera cam = Camera.main;
+            GameObject over = cam == null ? null : Physics.MouseTarget(cam.ScreenPointToRay(mouse_position));
+            if (down[0] && over != null)
+            {
+                mouse_target = over;
+                Engine.SendQuiet(over, "OnMouseDown");
+            }
+            if (up[0] && mouse_target != null)
+            {
+                GameObject target = mouse_target;
+                mouse_target = null;
+                Engine.SendQuiet(target, "OnMouseUp");
+                if (over == target) Engine.SendQuiet(target, "OnMouseUpAsButton");
+            }
         }
 
         internal static void EndFrame()

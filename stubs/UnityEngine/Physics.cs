@@ -96,6 +96,22 @@ namespace UnityEngine
             return Raycast(new Ray(origin, direction), out RaycastHit hit, maxDistance, layerMask);
         }
 
+        /// <summary>The object whose collider (3D or 2D) the ray meets first: where OnMouse messages go.</summary>
+        internal static GameObject MouseTarget(Ray ray)
+        {
+            GameObject target = null;
+            float nearest = float.MaxValue;
+            foreach (GameObject go in Engine.SceneObjects())
+            {
+                if (!go.activeInHierarchy || (DefaultRaycastLayers & (1 << go.layer)) == 0) continue;
+                IEnumerable<Bounds> boxes = go.GetComponents<Collider>().Where(c => c.enabled).Select(c => c.bounds)
+                    .Concat(go.GetComponents<Collider2D>().Where(c => c.enabled).Select(c => c.bounds));
+                foreach (Bounds b in boxes)
+                    if (b.IntersectRay(ray, out float d) && d < nearest) { nearest = d; target = go; }
+            }
+            return target;
+        }
+
         public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask = AllLayers)
         {
             return Live(layerMask).Where(c => (c.bounds.ClosestPoint(position) - position).sqrMagnitude <= radius * radius).ToArray();

@@ -17,6 +17,7 @@ public class Border : MonoBehaviour
     /// <param name="pnt">Координаты точки</param>
     public bool OverlapPoint(Vector2 pnt)
     {
+        Vector2 center = bounds.center;
         bool overTopBorder = pnt.x < center.x + size.x / 2;
         bool overBottomBorder = pnt.x > center.x - size.x / 2;
         bool overRightBorder = pnt.y < center.y + size.y / 2;

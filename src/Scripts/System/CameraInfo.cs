@@ -47,7 +47,7 @@ public class CameraInfo : MonoBehaviour
         findCamerBounds = delegate
         {
             float ratio = cam.pixelWidth / (float)cam.pixelHeight;
-            float height = Camera.main.orthographicSize * 2;
+            float height = cam.orthographicSize * 2;
             Vector3 size = new Vector3(ratio * height, height, 0);
             Bounds bounds = new Bounds(cam.transform.position, size);
             return bounds;

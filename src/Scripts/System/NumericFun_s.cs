@@ -20,9 +20,9 @@ public static class NumericFuncs
 
     public static UInt64 mul(UInt64 a, UInt64 b, UInt64 m)
     {
-        if (b == 1)
+        if (b == 0)
         {
-            return a;
+            return 0;
         }
 
         if (b % 2 == 0)

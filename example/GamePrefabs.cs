@@ -15,7 +15,8 @@ public static class GamePrefabs
         Recipe(1, Axe, 10, Wood, Stone), Recipe(2, Workbench, 15, Wood, Wood, Wood), Recipe(3, Chest, 15, Wood, Wood, Stone),
         Recipe(4, Bow, 20, Wood, Wood), Recipe(5, Arrow, 5, Wood), Recipe(6, Rod, 15, Wood, Wood), Recipe(7, Block, 10, Wood, Wood),
         Recipe(8, Campfire, 15, Wood, Stone, Stone), Recipe(9, Bed, 20, Wood, Wood, Wood), Recipe(10, Door, 15, Wood, Wood),
-        Recipe(11, Torch, 10, Wood, Wood), Recipe(12, Tnt, 25, Stone, Stone), Recipe(13, Spear, 15, Wood, Stone), Recipe(14, CarrotBed, 20, Wood, Carrot)
+        Recipe(11, Torch, 10, Wood, Wood), Recipe(12, Tnt, 25, Stone, Stone), Recipe(13, Spear, 15, Wood, Stone), Recipe(14, CarrotBed, 20, Wood, Carrot),
+        Recipe(15, Fence, 10, Wood, Wood)
     };
 
     static CraftRecipe Recipe(int id, int result, int reward, params int[] components)
@@ -111,7 +112,7 @@ public static class GamePrefabs
             io.gameObject.AddComponent<Mine_effect>();
         });
         Item(Chest, "Chest", 20, io => { io.is_container = true; Building(io); });
-        Item(Workbench, "Workbench", 20, io => { io.is_workspace = true; Building(io); io.craft_recipes_id.AddRange(new[] { 1, 2, 3, 4, 5, 6, 7, 8, 9, 10, 11, 12, 13, 14 }); });
+        Item(Workbench, "Workbench", 20, io => { io.is_workspace = true; Building(io); io.craft_recipes_id.AddRange(new[] { 1, 2, 3, 4, 5, 6, 7, 8, 9, 10, 11, 12, 13, 14, 15 }); });
         Item(Axe, "Stone axe", 1, io => Tool(io, GatherType.NONE, 5, 2, 1));
         Item(Berries, "Berries", 1, io => Food(io, "hunger", 20, 30));
         Item(Meat, "Raw meat", 1, io => Food(io, "hunger", 30, 40));
@@ -210,7 +211,7 @@ public static class GamePrefabs
         e.anim = model.AddComponent<Animator>();
         e.anim.runtimeAnimatorController = new RuntimeAnimatorController(
             new AnimationClip("StartAttack", 1f, new AnimationEvent(0.5f, "Attack"), new AnimationEvent(1f, "AttackEnded")) { repeat_while = "InAttackRange" },
-            new AnimationClip("Damaged", 0.3f), new AnimationClip("Death", 1f));
+            new AnimationClip("Damaged", 0.3f) { hands_back_to = "StartAttack" }, new AnimationClip("Death", 1f));
         NPCAnimations sounds = model.AddComponent<NPCAnimations>();
         sounds.attack_types = e.attack_types = 2;
         return e;

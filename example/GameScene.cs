@@ -54,6 +54,7 @@ public static class GameScene
         GameObject ground = Node("Ground", null, -15, -0.5f, 0);
         ground.layer = Ground;
         ground.AddComponent<BoxCollider>().size = new Vector3(70, 1, 100);
+        NavMesh.Bake(ground.GetComponent<BoxCollider>());
         Click(ground, EventTriggerType.PointerClick, () => MainController.Instance.GroundClick());
         GameObject water = Node("Water", null, 45, -0.5f, 0);
         water.layer = Water;
@@ -63,7 +64,7 @@ public static class GameScene
 
         Transform world = Node("World", null).transform;
         main.default_content_parent = world;
-        Place(Chest, "Chest", world, 4, -4).loot_info.list.AddRange(new[] { Wood, Stone, Berries });
+        Place(Chest, "Chest", world, 4, -4).loot_info.list.AddRange(new[] { Wood, Stone, Berries, Carrot });
         Place(Rock, "Rock", world, 6, 6);
         Place(Workbench, "Workbench", world, -3, 6);
         Place(Wood, "Wood", world, 2, 2);

@@ -21,7 +21,7 @@ public class GameTests
         Assert.Equal(6, StaticData.level_data.existing_objects_list.Count);
         string screen = Play.Do("screen");
         Assert.Contains("bar XP bar: 0.50", screen);
-        Assert.Contains("text Tutorial text: Gather 0 tree", screen);
+        Assert.Contains("text Tutorial text: Gather 1 tree", screen);
         Assert.Equal(8, MainController.Instance.time_controller.GameTime.H);
         Play.Do("wait 59");
         Assert.False(PlayerPrefs.HasKey("Data"));
@@ -98,15 +98,15 @@ public class GameTests
         Assert.Contains("image Loot slot 3: Berries", window);
         Assert.Contains("image Slot 2: Berries", window);
         Play.Do("click Loot slot 1", "click Collect");
-        Assert.Equal(new[] { GamePrefabs.Stone, GamePrefabs.Berries }, chest.list);
+        Assert.Equal(new[] { GamePrefabs.Stone, GamePrefabs.Berries, GamePrefabs.Carrot }, chest.list);
         Assert.Equal(new[] { 1, 1, 8 }, bag);
         player.backpack.Add(new[] { 2, 2, 2, 2 });
         Assert.Contains("text Toast text: Рюкзак полон", Play.Do("click Collect all", "wait 1", "screen"));
-        Assert.Equal(2, chest.list.Count);
+        Assert.Equal(3, chest.list.Count);
         player.backpack.Remove(new[] { 2, 2, 2, 2 });
         Play.Do("click Collect all");
         Assert.Empty(chest.list);
-        Assert.Equal(5, bag.Count);
+        Assert.Equal(6, bag.Count);
     }
 
     [Fact]
@@ -148,7 +148,7 @@ public class GameTests
         Assert.Equal(new[] { GamePrefabs.Berries }, bag);
         Play.Do("tap 4 -4", "wait 2", "click Option 1", "drag Slot 1 onto Loot");
         Assert.Empty(bag);
-        Assert.Equal(4, Play.Get<InteractableObject>("Chest").LootInfo.list.Count);
+        Assert.Equal(5, Play.Get<InteractableObject>("Chest").LootInfo.list.Count);
     }
 
     [Fact]

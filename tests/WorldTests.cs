@@ -22,7 +22,6 @@ public class WorldTests
         Play.Start("Game");
         IOCollection.Build(GamePrefabs.Bed, new Vector3(0, 0, 4));
         InteractableObject door = IOCollection.Build(GamePrefabs.Door, new Vector3(-4, 0, 0));
-        InteractableObject fence = IOCollection.Build(GamePrefabs.Fence, new Vector3(4, 0, 2));
         Assert.Contains("image Option 1 icon: sleep", Play.Do("wait 0.1", "tap 0 4", "wait 2", "screen"));
         string sleeping = Play.Do("click Option 1", "wait 1", "screen");
         Assert.Contains("animation Canvas/Overlay: Sleep", sleeping);
@@ -35,7 +34,10 @@ public class WorldTests
         Assert.True(door.GetComponent<NavMeshObstacle>().enabled);
         Play.Do("tap -4 0", "wait 1", "click Option 1");
         Assert.False(door.GetComponent<NavMeshObstacle>().enabled);
-        Play.Do("tap 4 2", "wait 2", "click Option 1");
+        player.backpack.Add(GamePrefabs.Wood);
+        Play.Do("tap -3 6", "wait 3", "click Option 1", "wait 1", "click Recipe 15", "wait 1", "click Craft button", "click Bag");
+        Play.Do("drag Slot " + (bag.IndexOf(GamePrefabs.Fence) + 1) + " 4 2", "wait 3", "tap 4 2", "wait 2", "click Option 1");
+        InteractableObject fence = MainController.Instance.io_collection.world.GetComponentsInChildren<InteractableObject>().Single(io => io.ID == GamePrefabs.Fence);
         Assert.Equal(90f, fence.transform.eulerAngles.y, 2);
     }
 
@@ -58,6 +60,7 @@ public class WorldTests
         Assert.Contains("sound Rain", screen);
         Assert.Equal(1f, weather.rain.rain_sound.volume / StaticData.Sound, 3);
         Assert.Contains("light Flash", Play.Do("wait 2", "screen"));
+        Assert.DoesNotContain("sound Rain", Play.Do("wait 15", "screen"));
     }
 
     [Fact]
@@ -82,7 +85,10 @@ public class WorldTests
     {
         Play.Start("Game");
         Play.Do("tap 2 2", "wait 1", "click Option 1", "wait 2", "tap -8 5", "wait 3", "click Option 1", "wait 3");
-        Play.Do("tap 4 -4", "wait 3", "click Option 1", "click Loot slot 1", "click Collect", "drag Slot 1 0 -6", "wait 3", "tap 0 3", "wait 2");
+        player.backpack.Add(GamePrefabs.Chest);
+        Play.Do("tap 4 -4", "wait 3", "click Option 1", "click Loot slot 1", "click Collect", "drag Slot 1 0 -6", "wait 3");
+        int kept = bag[0];
+        Play.Do("drag Slot " + (bag.IndexOf(GamePrefabs.Chest) + 1) + " 3 -6", "wait 3", "tap 3 -6", "wait 2", "click Option 1", "drag Slot 1 onto Loot", "tap 0 3", "wait 2");
         MainController.Instance.AddXP(30);
         player.hp.SetCurrentValue(150);
         int[] saved = bag.ToArray();
@@ -91,8 +97,10 @@ public class WorldTests
         Play.Restart("Game");
         Assert.Null(GameObject.Find("Wood"));
         Assert.Null(GameObject.Find("Tree 1"));
-        Assert.Equal(new[] { GamePrefabs.Stone, GamePrefabs.Berries }, Play.Get<InteractableObject>("Chest").LootInfo.list);
-        Assert.Contains(MainController.Instance.io_collection.world.GetComponentsInChildren<InteractableObject>(), io => io.ID == GamePrefabs.Wood && io.transform.position == new Vector3(0, 0, -6));
+        Assert.Equal(new[] { GamePrefabs.Stone, GamePrefabs.Berries, GamePrefabs.Carrot }, Play.Get<InteractableObject>("Chest").LootInfo.list);
+        InteractableObject[] built = MainController.Instance.io_collection.world.GetComponentsInChildren<InteractableObject>();
+        Assert.Contains(built, io => io.ID == GamePrefabs.Wood && io.transform.position == new Vector3(0, 0, -6));
+        Assert.Equal(new[] { kept }, built.Single(io => io.ID == GamePrefabs.Chest).LootInfo.list);
         Assert.Equal(saved.Concat(new[] { GamePrefabs.Berries, GamePrefabs.Wood }).OrderBy(i => i), bag);
         Near(new Vector3(0, 0, 3), player.transform.position);
         Assert.Equal(150, player.hp.CurrentValue);
@@ -118,7 +126,9 @@ public class WorldTests
         Play.Start("Game");
         Social.localUser.Authenticate(null);
         TutorialController tutor = MainController.Instance.tutor;
-        Assert.Contains("seen Trees/Tree 1 at (-8.0, 5.0) outlined", Play.Do("screen"));
+        string first = Play.Do("screen");
+        Assert.Contains("seen Trees/Tree 1 at (-8.0, 5.0) outlined", first);
+        Assert.Contains("text Tutorial text: Gather 1 tree", first);
         Assert.Contains("text Tutorial text: Выполнено!", Play.Do("tap -8 5", "wait 3", "click Option 1", "wait 3", "screen"));
         Play.Do("wait 6");
         Assert.Equal(1, tutor.current_state);
@@ -154,9 +164,11 @@ public class WorldTests
     public void G23_the_garden_bed_grows_again_after_harvest_tnt_explodes_and_a_torch_lights_only_in_hand()
     {
         Play.Start("Game");
-        IOCollection.Build(GamePrefabs.CarrotBed, new Vector3(0, 0, 4));
-        Assert.DoesNotContain("seen Carrot", Play.Do("wait 59", "screen"));
-        Assert.Contains("seen Carrot at (0.0, 4.0)", Play.Do("wait 1.1", "screen"));
+        Play.Do("tap 4 -4", "wait 2", "click Option 1", "click Loot slot 4", "click Collect");
+        Play.Do("tap -3 6", "wait 3", "click Option 1", "wait 1", "click Recipe 14", "wait 1", "click Craft button");
+        Play.Do("drag Slot " + (bag.IndexOf(GamePrefabs.CarrotBed) + 1) + " 0 4", "wait 3");
+        Assert.DoesNotContain("seen Carrot", Play.Do("wait 57", "screen"));
+        Assert.Contains("seen Carrot at (0.0, 4.0)", Play.Do("wait 2", "screen"));
         Play.Do("tap 0 4", "wait 2", "click Option 1", "wait 2");
         Assert.Contains(GamePrefabs.Carrot, bag);
         Assert.Contains("seen Carrot at (0.0, 4.0)", Play.Do("wait 61", "screen"));
@@ -170,7 +182,7 @@ public class WorldTests
         Assert.True(player.hp.CurrentValue < 200);
         Assert.True(200 - player.hp.CurrentValue > 10 - far.current_hp);
         player.backpack.Add(new[] { GamePrefabs.Torch, GamePrefabs.Torch });
-        Play.Do("click Bag", "drag Slot " + (bag.IndexOf(GamePrefabs.Torch) + 1) + " 0 -6", "wait 3");
+        Play.Do("drag Slot " + (bag.IndexOf(GamePrefabs.Torch) + 1) + " 0 -6", "wait 3");
         Use(GamePrefabs.Torch);
         Assert.Contains("light Flame", Play.Do("wait 0.1", "screen"));
         Assert.False(MainController.Instance.io_collection.world.GetComponentsInChildren<Light>(true).Single().enabled);

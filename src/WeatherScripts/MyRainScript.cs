@@ -15,6 +15,7 @@ public class MyRainScript : MonoBehaviour {
             rain.SetActive(value > 0);
             rain_sound.volume = value * StaticData.Sound;
             if (value > 0 && !rain_sound.isPlaying) rain_sound.Play();
+            if (value <= 0) rain_sound.Stop();
         }
     }
 }

@@ -47,6 +47,8 @@ namespace UnityEngine
         public float length = 1f;
         /// <summary>Stand-in: the clip repeats while this bool parameter of its Animator is true.</summary>
         public string repeat_while;
+        /// <summary>Stand-in: when it ends, the clip hands back to this repeating clip if that one's bool holds.</summary>
+        public string hands_back_to;
         public AnimationEvent[] events = new AnimationEvent[0];
 
         public AnimationClip() { }

@@ -116,9 +116,12 @@ namespace UnityEngine
                     if (current != clip) return;
                 }
             if (clip_time < clip.length) return;
-            if (!string.IsNullOrEmpty(clip.repeat_while) && GetBool(clip.repeat_while)) clip_time = 0f;
+            if (Repeats(clip)) clip_time = 0f;
+            else if (clip.hands_back_to != null && Repeats(Find(clip.hands_back_to))) Begin(Find(clip.hands_back_to));
             else current = null;
         }
+
+        bool Repeats(AnimationClip clip) { return !string.IsNullOrEmpty(clip?.repeat_while) && GetBool(clip.repeat_while); }
     }
 }
 

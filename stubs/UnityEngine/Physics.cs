@@ -1,5 +1,6 @@
 // Stand-in for Unity's physics and navigation (UnityEngine, Unity 5 API): axis-aligned box colliders, ray casts,
-// overlap queries with layer masks, and a NavMeshAgent that moves straight to its destination.
+// overlap queries with layer masks, and a NavMeshAgent that moves straight to its destination on the surface
+// that the host bakes.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -138,7 +139,7 @@ namespace UnityEngine
         public bool SetDestination(Vector3 target)
         {
             if (!isActiveAndEnabled) return false;
-            m_destination = target;
+            m_destination = NavMesh.OnSurface(target);
             m_has_path = true;
             return true;
         }
@@ -174,6 +175,20 @@ namespace UnityEngine
 
     public static class NavMesh
     {
+        static Collider[] surfaces = new Collider[0];
+
+        /// <summary>Host call, as baking in the editor: agents walk on the tops of these colliders and stop at their edges.</summary>
+        public static void Bake(params Collider[] walkable) { surfaces = walkable; }
+
+        /// <summary>The nearest point of the baked surface (a target off it stops at its edge); unchanged when nothing is baked.</summary>
+        internal static Vector3 OnSurface(Vector3 p)
+        {
+            Bounds[] tops = surfaces.Where(c => c != null && c.enabled).Select(c => c.bounds).ToArray();
+            if (tops.Length == 0) return p;
+            Bounds b = tops.OrderBy(t => (t.ClosestPoint(p) - p).sqrMagnitude).First();
+            return new Vector3(Mathf.Clamp(p.x, b.min.x, b.max.x), b.max.y, Mathf.Clamp(p.z, b.min.z, b.max.z));
+        }
+
         public static bool CalculatePath(Vector3 sourcePosition, Vector3 targetPosition, int areaMask, NavMeshPath path)
         {
             path.m_corners = new[] { sourcePosition, targetPosition };

@@ -462,6 +462,7 @@ public class MainController : MonoBehaviour
 
             StaticData.level_data.existing_objects_list = io_level_data_list;
             StaticData.level_data.existing_objects_attached_loot = io_loot_list;
+            StaticData.level_data.tutor_value = tutor.states[0].count;
 
             total_xp = StaticData.XPOnStart;
 
@@ -482,7 +483,9 @@ public class MainController : MonoBehaviour
         //Load interractable objects on level
         foreach (LevelData.InterractableObjectLevelData building in StaticData.level_data.list)
         {
-            IOCollection.Build(building.id, building.position);
+            InteractableObject io = IOCollection.Build(building.id, building.position);
+            foreach (LevelData.AttachedLootLevelData attached in StaticData.level_data.attached_loot)
+                if (attached.object_save_id == building) io.loot_info = attached.loot;
         }
 
         //Load player data

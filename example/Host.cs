@@ -50,7 +50,7 @@ public static class Host
                 default: output.WriteLine("unknown command: " + a[0] + " (tap X Z, click NAME, drag NAME X Z, drag NAME onto WINDOW, pinch D1 D2, wait S, screen, background, quit)"); break;
             }
         }
-        catch (Exception e) when (e is IndexOutOfRangeException || e is FormatException)
+        catch (Exception e) when (e is IndexOutOfRangeException || e is ArgumentOutOfRangeException || e is FormatException)
         {
             output.WriteLine("bad arguments: " + line);
         }

@@ -24,7 +24,7 @@ public static class SceneKit
     {
         GameObject go = Node(name, null, UnityEngine.Screen.width / 2f, UnityEngine.Screen.height / 2f);
         go.AddComponent<Canvas>();
-        go.AddComponent<RectTransform>().sizeDelta = new Vector2(UnityEngine.Screen.width, UnityEngine.Screen.height);
+        ((RectTransform)go.transform).sizeDelta = new Vector2(UnityEngine.Screen.width, UnityEngine.Screen.height);
         return go;
     }
 

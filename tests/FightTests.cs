@@ -21,6 +21,12 @@ public class FightTests
         Play.Do("click Bag", "click Slot " + slot, "click Use", "click Bag");
     }
 
+    static void Teleport(Vector3 p)
+    {
+        player.transform.position = p;
+        player.destiny.Set(p);
+    }
+
     static string Tap(Transform t) { return string.Format(CultureInfo.InvariantCulture, "tap {0} {1}", t.position.x, t.position.z); }
 
     [Fact]
@@ -114,6 +120,33 @@ public class FightTests
         Play.Do("wait 0.5");
         Assert.Equal(22f, wolf.current_hp);
         Assert.True(wolf.BehaviourActivated);
+        Assert.Equal(wolf.active_speed, wolf.GetComponent<NavMeshAgent>().speed);
+        Play.Do("wait 2");
+        Assert.True(wolf.BehaviourActivated);
+    }
+
+    [Fact]
+    public void G8_a_target_that_comes_back_is_kept_and_a_coward_turns_from_the_water_each_time()
+    {
+        Play.Start("Game");
+        Enemy wolf = Spawn(1, 0, 6);
+        Play.Do("wait 1");
+        Teleport(wolf.transform.position + Vector3.back * 28);
+        Play.Do("wait 3.2");
+        Teleport(wolf.transform.position + Vector3.back * 3);
+        Play.Do("wait 1.5");
+        Teleport(wolf.transform.position + Vector3.forward * 28);
+        Play.Do("wait 3.2");
+        Assert.True(wolf.BehaviourActivated);
+        Object.Destroy(wolf.gameObject);
+        Enemy hare = Spawn(2, 16, 0);
+        hare.target_find_distance = 30;
+        hare.TargetPointRequest = () => new Vector3(12, 0, 8);
+        Teleport(new Vector3(12, 0, 0));
+        Play.Do("wait 6");
+        Teleport(hare.transform.position + new Vector3(-4, 0, 0));
+        Play.Do("wait 3.5");
+        Assert.True(hare.transform.position.x < 19, "hare at " + hare.transform.position);
     }
 
     [Fact]
@@ -196,7 +229,12 @@ public class FightTests
         Play.Start("Game");
         MainController.Instance.AddXP(40);
         MainController.Instance.total_hours_this_try = 3;
+        int ads = 0;
+        System.Action<LogType, string> sink = Debug.sink;
+        Debug.sink = (type, line) => { ads += line.StartsWith("Ad: interstitial") ? 1 : 0; sink(type, line); };
         player.TakeDamage(200);
+        player.TakeDamage(10);
+        Assert.Equal(1, ads);
         string lose = Play.Do("wait 0.5", "screen");
         Assert.Contains("text Hours survived: Вы выжили 3 часов", lose);
         Assert.DoesNotContain("Double XP", lose);

@@ -74,6 +74,7 @@ public class GameTests
         Assert.Equal(new[] { GamePrefabs.Wood, GamePrefabs.Stone, GamePrefabs.Berries }, bag);
         Assert.True(rock != null);
         Assert.Equal(rock.MaxHP, rock.HP);
+        Assert.False(Sounder.Instance.IsPlaying("PickStone"));
     }
 
     [Fact]
@@ -85,7 +86,10 @@ public class GameTests
         Assert.True(wood == null);
         Assert.Equal(3, bag.Count);
         player.backpack.Add(new[] { 2, 2, 2, 2, 2 });
+        int added = 0;
+        player.backpack.OnAdd += id => added++;
         Assert.Contains("text Toast text: Рюкзак полон", Play.Do("tap 3 -1", "wait 1", "click Option 1", "wait 5", "screen"));
+        Assert.Equal(0, added);
         Assert.NotNull(GameObject.Find("Stone"));
     }
 
@@ -141,7 +145,8 @@ public class GameTests
         Assert.Equal(2, bag.Count);
         Play.Do("drag Slot 1 6 6", "wait 3");
         Assert.Equal(2, bag.Count);
-        Play.Do("drag Slot 1 0 5", "wait 3");
+        Assert.Contains("bad arguments", Play.Do("drag Slot"));
+        Play.Do("drag Slot 1 0 5", "drag Slot 2 30 0", "wait 3");
         InteractableObject built = MainController.Instance.io_collection.world.GetComponentInChildren<InteractableObject>();
         Assert.Equal(GamePrefabs.Wood, built.ID);
         Near(0, 5, built.transform.position);

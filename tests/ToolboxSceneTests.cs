@@ -10,8 +10,9 @@ public class ToolboxSceneTests : TestWorld {
 		return go;
 	}
 
-	static Indicator Label(Indicator.Anchor anchor) {
+	static Indicator Label(Indicator.Anchor anchor, bool active = true) {
 		var go = new GameObject("label");
+		go.SetActive(active);
 		go.transform.position = new Vector3(10, 0);
 		foreach (string n in new[] { "_left", "_mid", "_right" }) Art(n, 1).transform.parent = go.transform;
 		new GameObject("_textM", typeof(TextMesh)).transform.parent = go.transform;
@@ -45,6 +46,7 @@ public class ToolboxSceneTests : TestWorld {
 		Indicator ind = Label(Indicator.Anchor.mid);
 		Assert.Equal("abcd", ind.GetComponentInChildren<TextMesh>().text);
 		Assert.Equal(3, ind.transform.Find("_mid").localScale.x);
+		Assert.Equal("abcd", Label(Indicator.Anchor.mid, active: false).GetComponentInChildren<TextMesh>(true).text);
 		var other = new GameObject("other");
 		other.SetActive(false);
 		var info = other.AddComponent<CameraInfo>();

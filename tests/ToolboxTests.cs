@@ -92,10 +92,11 @@ public class ToolboxTests : TestWorld {
 		Assert.Equal(0, it.Inc());
 		Assert.Equal(0, new Iterator(0).Dec());
 		Assert.Equal(new Vector2(2, -1), new Point(2, -1).ToVector2());
-		Assert.Equal(Vector3.right, Aux.DirectionFromTwoPoints(new Vector3(3, 1), new Vector3(2, 1)));
+		Assert.Equal(new Vector3(-1, 0), Aux.DirectionFromTwoPoints(new Vector3(3, 1), new Vector3(2, 1)));
+		Assert.Equal(new Vector3(-1, 0), Aux.RayFromTwoPoints(new Vector3(3, 1), new Vector3(2, 1)).direction);
 		Assert.True(Aux.Approximately(1f, 1.0005f, 0.001f));
 		Vector3 p = Aux.RndPointXZCircle(2, 1), d = Aux.RndXZCircle(2);
-		Assert.True(new Vector2(p.x, p.z).magnitude <= 2 && p.y == 1 && d.y == 0 && d.x >= 0 && d.x <= 2);
+		Assert.True(new Vector2(p.x, p.z).magnitude <= 2 && p.y == 1 && d.y == 0 && new Vector2(d.x, d.z).magnitude <= 2);
 		var t = new GameObject("t").transform;
 		t.position = new Vector3(5, 5, 5);
 		t.SetX(1);

@@ -181,11 +181,20 @@ public class WorldTests
         Assert.Contains("sound Explosion", Play.Do("wait 3", "screen"));
         Assert.True(player.hp.CurrentValue < 200);
         Assert.True(200 - player.hp.CurrentValue > 10 - far.current_hp);
+        InteractableObject twice = IOCollection.Build(GamePrefabs.Tnt, new Vector3(-1, 0, 6));
+        Play.Do("wait 0.1");
+        twice.TakeDamage(1);
+        twice.TakeDamage(1);
+        Assert.Equal(2, Play.Do("wait 0.1", "screen").Split("seen Burning TNT").Length);
         player.backpack.Add(new[] { GamePrefabs.Torch, GamePrefabs.Torch });
         Play.Do("drag Slot " + (bag.IndexOf(GamePrefabs.Torch) + 1) + " 0 -6", "wait 3");
         Use(GamePrefabs.Torch);
         Assert.Contains("light Flame", Play.Do("wait 0.1", "screen"));
         Assert.False(MainController.Instance.io_collection.world.GetComponentsInChildren<Light>(true).Single().enabled);
+        InteractableObject lit = IOCollection.Build(GamePrefabs.Torch, new Vector3(-6, 0, 0));
+        lit.GetComponent<TorchScript>().enable_once = true;
+        Play.Do("wait 0.1");
+        Assert.True(lit.GetComponentInChildren<Light>().enabled);
     }
 
     [Fact]
@@ -197,6 +206,7 @@ public class WorldTests
         Near(new Vector3(0, 20, -3.55f), cam.transform.position);
         Play.Do("pinch 300 100");
         Assert.True(cam.transform.position.y > 20);
+        Assert.Equal(0.58f, cam.GetComponent<CameraZoom>().zoom_value, 3);
         Play.Do("pinch 100 2600");
         Near(new Vector3(0, 10, 2.2f), cam.transform.position);
         Play.Do("tap -8 5", "wait 3", "click Option 1", "wait 1.2");

@@ -94,6 +94,7 @@ public class Container : OwerlayWindow {
 
 	public virtual bool Add(int id) {
 		bool result = AddNoSort(id);
+		if (!result) return false;
 		Sort();
 		if (OnValueChanged != null) {
 			OnValueChanged(this);

@@ -10,6 +10,7 @@ public class TorchScript : MonoBehaviour
 		{
 			GetComponentInChildren<Light>().enabled = true;
 			enable_once = false;
+			return;
 		}
 
 		bool enable = false;

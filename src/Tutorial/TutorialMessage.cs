@@ -98,8 +98,7 @@ public class TutorialMessage : MonoBehaviour {
 	}
 
 	public void CastSequence(Queue<Action> action_stack) {
-		action_queue = action_stack;
-		action_stack.Dequeue()();
+		while (action_stack.Count > 0) AddAction(action_stack.Dequeue());
 	}
 
 	public bool InQueue { get { return action_queue != null && action_queue.Count != 0; } }

@@ -81,6 +81,7 @@ public class Lighting : MonoBehaviour {
     }
 
     public void ShowLighting() {
+        StopCoroutine("Boom");
         StartCoroutine("Boom");
     }
 }

@@ -105,7 +105,7 @@ public class MainController : MonoBehaviour
         RaycastHit hit = MouseRaycast();
 
         List<AdvancedOption> options = new List<AdvancedOption>();
-        if (hit.collider.CompareTag("Water") && player.EquipedItem.eqipable_info.type == GatherType.FISHING)
+        if (hit.collider != null && hit.collider.CompareTag("Water") && player.EquipedItem.eqipable_info.type == GatherType.FISHING)
         {
             fishing_transform.position = hit.point;
             options.Add(new AdvancedOption()
@@ -423,8 +423,10 @@ public class MainController : MonoBehaviour
         inter_controller.Hide();
 
         int fished_id = fishing_results_id[UnityEngine.Random.Range(0, fishing_results_id.Length)];
-        player.backpack.Add(fished_id);
-        MessageQueue.Add(new Message("Catched", IOCollection.GetInfo(fished_id).icon));
+        if (player.backpack.Add(fished_id))
+            MessageQueue.Add(new Message("Catched", IOCollection.GetInfo(fished_id).icon));
+        else
+            MessageQueue.Add(new Message("Inventory full"));
 
         player.SetDefaultAinmation();
 

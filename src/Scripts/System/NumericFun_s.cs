@@ -55,6 +55,11 @@ public static class NumericFuncs
 
     public static bool PrimeFerma(UInt64 x)
     {
+        if (x < 2)
+        {
+            return false;
+        }
+
         if (x == 2)
         {
             return true;
@@ -82,6 +87,11 @@ public static class NumericFuncs
 
     public static bool Prime(UInt64 n)
     {
+        if (n < 2)
+        {
+            return false;
+        }
+
         for (UInt64 i = 2; i <= Mathf.Sqrt(n); i++)
         {
             if (n % i == 0)
@@ -95,6 +105,11 @@ public static class NumericFuncs
 
     public static bool Prime(int n)
     {
+        if (n < 2)
+        {
+            return false;
+        }
+
         for (int i = 2; i <= Mathf.Sqrt(n); i++)
         {
             if (n % i == 0)

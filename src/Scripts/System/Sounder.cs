@@ -68,7 +68,7 @@ public class Sounder : MonoBehaviour
     {
         AudioClip clip = DefaultValues.Audio[name];
         foreach (var source in sources)
-            if (source.clip == clip)
+            if (source.clip == clip && source.isPlaying)
             {
                 return true;
             }

@@ -4,28 +4,28 @@ public class Aux
 {
     public static Ray RayFromTwoPoints(Vector3 _from, Vector3 _to)
     {
-        return new Ray(_from, _from - _to);
+        return new Ray(_from, _to - _from);
     }
 
     public static Ray RayFromTwoPoints(Transform _from, Transform _to)
     {
-        return new Ray(_from.position, _from.position - _to.position);
+        return new Ray(_from.position, _to.position - _from.position);
     }
 
     public static Vector3 DirectionFromTwoPoints(Vector3 _from, Vector3 _to)
     {
-        return (_from - _to);
+        return (_to - _from);
     }
 
     public static Vector3 DirectionFromTwoPoints(Transform _from, Transform _to)
     {
-        return (_from.position - _to.position);
+        return (_to.position - _from.position);
     }
 
     public static Vector3 RndXZCircle(float max_radius)
     {
-        var rnd_val = Random.value * max_radius;
-        return new Vector3(rnd_val, 0, rnd_val);
+        Vector2 rnd_val = Random.insideUnitCircle * max_radius;
+        return new Vector3(rnd_val.x, 0, rnd_val.y);
     }
 
     public static Vector3 RndPointXZCircle(float max_radius, float y = 0)

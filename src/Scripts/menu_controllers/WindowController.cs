@@ -160,6 +160,7 @@ public class WindowController : MonoBehaviour {
 
 		dragging_copy.gameObject.SetActive(false);
         Container selected_container = button_to_drag.GetComponentInParent<Container>();
+		foreach (Renderer r in dragging_copy_world.GetComponentsInChildren<Renderer>(true)) Destroy(r.sharedMaterial);
 		if (frame_on_canvas) {
 			if (mouse_over_it != null && mouse_over_it is Container) {
 				Container container = (Container)mouse_over_it;
@@ -172,6 +173,7 @@ public class WindowController : MonoBehaviour {
 			if (!collision) {
 				DroppingItem = dragging_copy_world.GetComponent<InteractableObject>();
 				Vector3 create_position = dragging_copy_world.position;
+				int dropped_id = dragging_io.ID;
 				create_position.x = Mathf.Round(create_position.x);
 				create_position.z = Mathf.Round(create_position.z);
 				drop_action = () => {
@@ -180,7 +182,7 @@ public class WindowController : MonoBehaviour {
 						Sounder.Instance.Play("Build");
 					else
 						MainController.Instance.player.sounds.PlayAction("PickUp");
-					selected_container.Remove(dragging_io.ID);
+					selected_container.Remove(dropped_id);
 					DroppingItem = null;
 				};
 				MainController.Instance.Drop(create_position);

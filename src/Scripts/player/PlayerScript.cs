@@ -218,7 +218,7 @@ public class PlayerScript : MonoBehaviour,IDamagable {
     {
 		hp.CurrentValue -= damage;
 		UpdateHpPopup();
-		if (hp.CurrentValue <= 0) Death();
+		if (hp.CurrentValue <= 0 && enabled) Death();
 
 		if (OnDamageTaken != null)
 			OnDamageTaken();

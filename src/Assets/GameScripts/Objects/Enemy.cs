@@ -129,8 +129,8 @@ public class Enemy : MonoBehaviour, IDamagable, ILootable {
     public void TakeDamage(float value, IDamagable sender) {
         if (dead) return;
         object_of_interest = (sender as MonoBehaviour).transform;
-        behaviour_activated = true;
-        target_miss_time = 0;
+        if (!behaviour_activated) BehaviourActivated = true;
+        missing_timer = 0;
         TakeDamage(value);
     }
     public void TakeDamage(float value) {
@@ -255,7 +255,6 @@ public class Enemy : MonoBehaviour, IDamagable, ILootable {
             }
             if(anti_water_flag && Vector3.Distance(transform.position, motion_target) < 3) {
                 anti_water_flag = false;
-                break;
             }
             yield return wfs;
         }
@@ -273,6 +272,7 @@ public class Enemy : MonoBehaviour, IDamagable, ILootable {
             if (BehaviourActivated && Vector3.Distance(transform.position, object_of_interest.position) > target_find_distance) {
                 missing_timer += tick_time;
             }
+            else missing_timer = 0;
             if (missing_timer > target_miss_time) BehaviourActivated = false;
 
             yield return wfs;

@@ -37,6 +37,7 @@ public class CameraZoom : MonoBehaviour {
                 float current_frame_distance = Vector2.Distance(Input.touches[0].position, Input.touches[1].position);
                 float delta = (prev_frame_distance - current_frame_distance)/2500f;
                 if (delta != 0) zoom_value = Mathf.Clamp(zoom_value + delta, 0, 1);
+                prev_frame_distance = current_frame_distance;
             }
         }
         else {

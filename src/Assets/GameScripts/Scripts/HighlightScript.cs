@@ -39,6 +39,7 @@ public class HighlightScript : MonoBehaviour {
     }
     [ContextMenu("Update color")]
     public void UpdateColor() {
+        new_materials_and_scale = new List<KeyValuePair<Material, float>>();
         Renderer[] rends = gameObject.GetComponentsInChildren<Renderer>();
         foreach (Renderer r in rends) {
 

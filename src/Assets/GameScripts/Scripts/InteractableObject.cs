@@ -152,6 +152,7 @@ public class InteractableObject : MonoBehaviour, IDamagable {
 
     #region Custom methods
     public void TakeDamage(float value) {
+        if (current_hp == 0) return;
         current_hp = Mathf.Clamp(current_hp - value, 0, max_hp);
 
         if (OnDamageTaken != null) OnDamageTaken(this);

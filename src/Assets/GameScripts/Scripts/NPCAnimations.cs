@@ -34,8 +34,8 @@ public class NPCAnimations : MonoBehaviour {
     IEnumerator crt_SwapAttack() {
         current_at = Mathf.Clamp(Mathf.Round(current_at), 0, attack_types - 1);
         float sign = current_at <= 0 ? 1 : current_at >= (attack_types - 1) ? -1 : Random.value > .5f ? 1 : -1;
-        target_at = current_at + sign;
-        float step = sign / swap_time;
+        target_at = Mathf.Clamp(current_at + sign, 0, attack_types - 1);
+        float step = (target_at - current_at) / swap_time;
 
         for (int i = 0; i < swap_time; i++) {
             current_at += step;

@@ -56,14 +56,14 @@ public class SpawnZone : MonoBehaviour {
     public Vector3 GetRndPointInZone() {
         RaycastHit hit;
         float y = transform.position.y;
-        if (Physics.Raycast(transform.position + Vector3.up * 100f, Vector3.down, out hit, Mathf.Infinity, spawn_allow_layers)) {
-            y = hit.point.y;
-        }
         Bounds b = spawn_zone[UnityEngine.Random.Range(0, spawn_zone.Length)];
         Vector3 rnd_point = new Vector3(
             UnityEngine.Random.Range(b.min.x, b.max.x),
             y,
             UnityEngine.Random.Range(b.min.z, b.max.z));
+        if (Physics.Raycast(rnd_point + Vector3.up * 100f, Vector3.down, out hit, Mathf.Infinity, spawn_allow_layers)) {
+            rnd_point.y = hit.point.y;
+        }
         return rnd_point;
     }
     #endregion

@@ -18,7 +18,7 @@ public class PopupWindow : MonoBehaviour {
     public void Hide() {
 
         shadow.DOFade(0, 0.5f);
-        window.DOScale(Vector3.one, 0).OnComplete(() => {
+        window.DOScale(Vector3.zero, 0.5f).OnComplete(() => {
             gameObject.SetActive(false);
         });
     }

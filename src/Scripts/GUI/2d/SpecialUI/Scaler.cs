@@ -30,7 +30,7 @@ public class Scaler : MonoBehaviour
         float camRatio = (float)cam.pixelWidth / (float)cam.pixelHeight;
         float camOrth = cam.orthographicSize * 2;
         Vector2 fitRatio = new Vector2(camRatio * camOrth, camOrth);
-        transform.localScale = new Vector3(FillWidth ? fitRatio.x / size.x : 1, FillHeight ? fitRatio.y / size.y : 1, scale.z);
+        transform.localScale = new Vector3(FillWidth ? fitRatio.x / size.x : scale.x, FillHeight ? fitRatio.y / size.y : scale.y, scale.z);
     }
 
     public void Fill(bool fillWidth, bool fillHeight)

@@ -24,6 +24,7 @@ public class Indicator : MonoBehaviour
 
     private void OnValidate()
     {
+        if (textM == null) Awake();
         textM.text = Text;
         mid.localScale = new Vector3(BaseScaleX + (WidthMultipler * Text.Length), mid.localScale.y, mid.localScale.z);
         if (anchor == Anchor.mid)
@@ -45,7 +46,7 @@ public class Indicator : MonoBehaviour
         else if (anchor == Anchor.right)
         {
             textM.anchor = TextAnchor.MiddleRight;
-            textM.transform.localPosition = new Vector2(-left.GetComponent<Renderer>().bounds.size.x, 0) + TextOffset;  
+            textM.transform.localPosition = new Vector2(-right.GetComponent<Renderer>().bounds.size.x, 0) + TextOffset;  
             right.localPosition = new Vector3(-right.GetComponent<Renderer>().bounds.size.x / 2, right.localPosition.y, right.localPosition.z);
             mid.position = new Vector3(right.position.x - mid.GetComponent<Renderer>().bounds.size.x / 2 - right.GetComponent<Renderer>().bounds.size.x / 2, mid.position.y, mid.position.z);
             left.position = new Vector3(mid.position.x - mid.GetComponent<Renderer>().bounds.size.x / 2 - left.GetComponent<Renderer>().bounds.size.x / 2, left.position.y, left.position.z);

@@ -93,15 +93,13 @@ public class FightTests
         Assert.True(player.hp.CurrentValue <= struck - 20);
         Object.Destroy(wolf.gameObject);
         Enemy hare = Spawn(2, 16, 0);
-        player.transform.position = new Vector3(12, 0, 0);
-        player.destiny.Set(player.transform.position);
+        Teleport(new Vector3(12, 0, 0));
         Play.Do("wait 2");
         Assert.True(hare.transform.position.x > 17);
         Play.Do("wait 6");
         Assert.True(hare.transform.position.x < 20, "hare at " + hare.transform.position);
         hare = Spawn(2, -47, 0);
-        player.transform.position = new Vector3(-44, 2, 0);
-        player.destiny.Set(player.transform.position);
+        Teleport(new Vector3(-44, 2, 0));
         Play.Do("wait 3");
         Assert.InRange(hare.transform.position.x, -50, -48);
         Assert.Equal(0f, hare.transform.position.y);

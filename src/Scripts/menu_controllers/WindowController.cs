@@ -173,7 +173,6 @@ public class WindowController : MonoBehaviour {
 			if (!collision) {
 				DroppingItem = dragging_copy_world.GetComponent<InteractableObject>();
 				Vector3 create_position = dragging_copy_world.position;
-				int dropped_id = dragging_io.ID;
 				create_position.x = Mathf.Round(create_position.x);
 				create_position.z = Mathf.Round(create_position.z);
 				drop_action = () => {
@@ -182,7 +181,7 @@ public class WindowController : MonoBehaviour {
 						Sounder.Instance.Play("Build");
 					else
 						MainController.Instance.player.sounds.PlayAction("PickUp");
-					selected_container.Remove(dropped_id);
+					selected_container.Remove(DroppingItem.ID);
 					DroppingItem = null;
 				};
 				MainController.Instance.Drop(create_position);

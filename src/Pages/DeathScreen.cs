@@ -53,8 +53,8 @@ public class DeathScreen : MonoBehaviour {
 	}
 
 	public void SaveXP() {
-		MainController.Instance.player.hp.CurrentValue = 200;
-		MainController.Instance.player.hunger.CurrentValue = 125;
+		MainController.Instance.player.hp.CurrentValue = DefaultValues.DefaultHP;
+		MainController.Instance.player.hunger.CurrentValue = DefaultValues.DefaultHunger;
 		StaticData.XPOnStart = MainController.Instance.total_xp;
 		MainController.Instance.player.Uneqip();
 		StaticData.Save();

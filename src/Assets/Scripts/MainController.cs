@@ -86,7 +86,7 @@ public class MainController : MonoBehaviour
     public void Drop(Vector3 point)
     {
         player.brake_action_on_water_collision = true;
-        player.destiny.Set(point, 2f, () => { WindowController.Drop(); });
+        player.destiny.Set(point, DefaultValues.MeleeRange, () => { WindowController.Drop(); });
         player.UpdateDestination();
     }
 
@@ -142,7 +142,7 @@ public class MainController : MonoBehaviour
 
         List<AdvancedOption> options = new List<AdvancedOption>();
 
-        float range = io.is_attackable ? player.EquipedItem.eqipable_info.effective_range : 2f;
+        float range = io.is_attackable ? player.EquipedItem.eqipable_info.effective_range : DefaultValues.MeleeRange;
         if (io.is_workspace)
         {
             player.destiny.Set(io.transform, range, () =>
@@ -296,7 +296,7 @@ public class MainController : MonoBehaviour
 
     void Gather(InteractableObject io)
     {
-        player.destiny.Set(io.transform, 2f, () => { crt_process = StartCoroutine(crt_Gather(io)); });
+        player.destiny.Set(io.transform, DefaultValues.MeleeRange, () => { crt_process = StartCoroutine(crt_Gather(io)); });
         player.UpdateDestination();
     }
     void Attack(IDamagable damagable)
@@ -308,7 +308,7 @@ public class MainController : MonoBehaviour
 
         inter_controller.Hide();
 
-        player.destiny.Set(io.transform, 2f, () =>
+        player.destiny.Set(io.transform, DefaultValues.MeleeRange, () =>
         {
             if (player.backpack.Add(io.ID))
             {

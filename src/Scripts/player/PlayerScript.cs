@@ -85,10 +85,10 @@ public class PlayerScript : MonoBehaviour,IDamagable {
 		stats.Add(hunger.name, hunger);
 		hp.ReferedSlider = MainController.Instance.player_frame.hp_slider;
 		hunger.ReferedSlider = MainController.Instance.player_frame.food_slider;
-		hp.MaxValue = 200;
-		hp.CurrentValue = 200;
-		hunger.MaxValue = 125;
-		hunger.CurrentValue = 125;
+		hp.MaxValue = DefaultValues.DefaultHP;
+		hp.CurrentValue = DefaultValues.DefaultHP;
+		hunger.MaxValue = DefaultValues.DefaultHunger;
+		hunger.CurrentValue = DefaultValues.DefaultHunger;
 		temp_path = new NavMeshPath();
 		StartCoroutine(crt_Hunger());
 	}
@@ -154,12 +154,12 @@ public class PlayerScript : MonoBehaviour,IDamagable {
     public void MaximizeHP()
     {
         if (!Ads.instance.ShowRewAds()) return;
-        SetStat("hp", 200);
+        SetStat("hp", DefaultValues.DefaultHP);
     }
     public void MaximizeHunger()
     {
         if (!Ads.instance.ShowRewAds()) return;
-        SetStat("hunger", 125);
+        SetStat("hunger", DefaultValues.DefaultHunger);
     }
     public void SetStat(string stat, int value)
 	{
@@ -168,10 +168,10 @@ public class PlayerScript : MonoBehaviour,IDamagable {
 	}
 
 	public void UpdateHpPopup() {
-		MainController.Instance.player_frame.HpIsLow = hp.CurrentValue <= 50;
-		MainController.Instance.overlay.low_hp_overlay.gameObject.SetActive(hp.CurrentValue <= 50);
-		if (hp.CurrentValue <= 50) {
-			Color color = new Color(1, 1, 1, (50 - hp.CurrentValue) / 50);
+		MainController.Instance.player_frame.HpIsLow = hp.CurrentValue <= DefaultValues.LowHp;
+		MainController.Instance.overlay.low_hp_overlay.gameObject.SetActive(hp.CurrentValue <= DefaultValues.LowHp);
+		if (hp.CurrentValue <= DefaultValues.LowHp) {
+			Color color = new Color(1, 1, 1, (DefaultValues.LowHp - hp.CurrentValue) / DefaultValues.LowHp);
 			MainController.Instance.overlay.low_hp_overlay.color = color;
 		}
 	}
@@ -450,7 +450,7 @@ public class PlayerScript : MonoBehaviour,IDamagable {
 		while (true) {
 			yield return wfs;
 			hunger.CurrentValue--;
-			MainController.Instance.player_frame.FoodIsLow = hunger.CurrentValue <= 30;
+			MainController.Instance.player_frame.FoodIsLow = hunger.CurrentValue <= DefaultValues.LowFood;
 			if (hunger.CurrentValue <= 0) HiddenDamage(2);
 		}
 	}

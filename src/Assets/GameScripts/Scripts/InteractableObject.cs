@@ -66,7 +66,7 @@ public class EqipableItemInfo {
     }
     public bool Ranged {
         get {
-            return effective_range > 2f;
+            return effective_range > DefaultValues.MeleeRange;
         }
     }
 }

@@ -16,7 +16,7 @@ public class DefaultValues
         type = GatherType.NONE,
         base_value = 2,
         max_capacity = 0,
-        effective_range = 2,
+        effective_range = MeleeRange,
         attack_cd = 1
     };
 

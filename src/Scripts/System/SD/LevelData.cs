@@ -74,7 +74,7 @@ public class LevelData
         existing_objects_attached_loot = new List<AttachedLootLevelData>();
         player_loot = new List<int>();
         destroyed_trees = new List<int>();
-        hp = 200;
-        hunger = 125;
+        hp = DefaultValues.DefaultHP;
+        hunger = DefaultValues.DefaultHunger;
     }
 }

@@ -40,9 +40,9 @@ public class EnemyController : MonoBehaviour
         en.name = source[id - 1].Name + "-" + ++_created;
         en.transform.SetParent(parent);
         en.transform.position = position;
-        Enemy timb = en.GetComponent<Enemy>();
-        timb.Init(player);
-        list_of_enemies.Add(timb);
-        return timb;        
+        Enemy enemy = en.GetComponent<Enemy>();
+        enemy.Init(player);
+        list_of_enemies.Add(enemy);
+        return enemy;        
     }
 }

@@ -379,18 +379,18 @@ namespace Tutorial
 		void SpawnTutorialWolf()
 		{
 			var loaded_go = Resources.Load<GameObject>("Enemies/Wolf");
-			var spawned_go = GameObject.Instantiate(loaded_go).GetComponent<Enemy>();
-			spawned_go.Init(MainController.Instance.player.transform);
-			spawned_go.target_find_distance = float.PositiveInfinity;
-			spawned_go.transform.position = MainController.Instance.player.transform.position + Vector3.back * 10;
-			spawned_go.BehaviourActivated = true;
-			spawned_go.transform.localScale = spawned_go.transform.localScale * 0.7f;
-			spawned_go.attack_damage = 2.0f;
-			spawned_go.max_hp = 5;
-			spawned_go.current_hp = 5;
-			spawned_go.GetComponentInChildren<NPCDestructor>(true).block_invisible = false;
-			spawned_go.Visible = true;
-			spawned_go.Name = Translator.Translate("Small wolf");
+			var wolf = GameObject.Instantiate(loaded_go).GetComponent<Enemy>();
+			wolf.Init(MainController.Instance.player.transform);
+			wolf.target_find_distance = float.PositiveInfinity;
+			wolf.transform.position = MainController.Instance.player.transform.position + Vector3.back * 10;
+			wolf.BehaviourActivated = true;
+			wolf.transform.localScale = wolf.transform.localScale * 0.7f;
+			wolf.attack_damage = 2.0f;
+			wolf.max_hp = 5;
+			wolf.current_hp = 5;
+			wolf.GetComponentInChildren<NPCDestructor>(true).block_invisible = false;
+			wolf.Visible = true;
+			wolf.Name = Translator.Translate("Small wolf");
 		}
 	}
 
@@ -407,14 +407,13 @@ namespace Tutorial
 			foreach (var s in states)
 			{
 				s.OnStateCompleted += NextStateWithMessage;
-				var hashed = s;
 				s.OnProgress += () =>
 				{
 					messager.AddAction(() =>
 					{
-						if (hashed.message.Contains(hashed.max_count.ToString()))
+						if (s.message.Contains(s.max_count.ToString()))
 						{
-							messager.SwapText(hashed.message.Replace(hashed.max_count.ToString(), hashed.count.ToString()));
+							messager.SwapText(s.message.Replace(s.max_count.ToString(), s.count.ToString()));
 						}
 					});
 				};

@@ -128,19 +128,19 @@ public class WindowController : MonoBehaviour {
 			dragging_copy.transform.position = myCanvas.transform.TransformPoint(canvas_pos);
 		} else {
 			if (frame_on_canvas) SwapDimension();
-			RaycastHit ray;
-			Ray ray_controller = main_camera.ScreenPointToRay(Input.mousePosition);
-			if (!Physics.Raycast(ray_controller, out ray, 100, ignore_mask)) return;
-			Vector3 round_hit = ray.point;
+			RaycastHit hit;
+			Ray ray = main_camera.ScreenPointToRay(Input.mousePosition);
+			if (!Physics.Raycast(ray, out hit, 100, ignore_mask)) return;
+			Vector3 round_hit = hit.point;
 			round_hit.x = Mathf.Round(round_hit.x);
 			round_hit.z = Mathf.Round(round_hit.z);
-			dragging_copy_world.position = ray.point;
+			dragging_copy_world.position = hit.point;
             Collider dragging_collider = dragging_copy_world.GetComponent<Collider>();
             Vector3 size = dragging_collider == null ? Vector3.one * 0.9f: dragging_copy_world.GetComponent<Collider>().bounds.size * 0.9f;
             size.y = size.z;
 
             RaycastHit water_check;
-            Physics.Raycast(ray_controller, out water_check, float.PositiveInfinity, water_check_mask);
+            Physics.Raycast(ray, out water_check, float.PositiveInfinity, water_check_mask);
             bool is_water = water_check.collider != null && water_check.collider.CompareTag("Water");
             collision = Physics.CheckBox(round_hit, size / 2, Quaternion.identity, collision_mask) || is_water;
 			collision_view.transform.position = round_hit + Vector3.up * .5f;

@@ -331,10 +331,10 @@ public class PlayerScript : MonoBehaviour,IDamagable {
         }
 
         float distance = Vector3.Distance(transform.position, (target_enemy as MonoBehaviour).transform.position);
-		bool _ = distance < equiped_item.eqipable_info.effective_range;
+		bool in_range = distance < equiped_item.eqipable_info.effective_range;
 		transform.rotation = Quaternion.Slerp(transform.rotation, Quaternion.LookRotation((target_enemy as MonoBehaviour).transform.position- transform.position), .1f);
-		destiny.position = _ ? transform.position : (target_enemy as MonoBehaviour).transform.position;
-		if (_ && cd_timer >= equiped_item.eqipable_info.attack_cd) {
+		destiny.position = in_range ? transform.position : (target_enemy as MonoBehaviour).transform.position;
+		if (in_range && cd_timer >= equiped_item.eqipable_info.attack_cd) {
 			Attack();
 		}
 	}
@@ -381,12 +381,12 @@ public class PlayerScript : MonoBehaviour,IDamagable {
 		if (!destiny.HasAction || destiny.reached) return;
         
         RaycastHit hit;
-		bool dist = Vector3.Distance(transform.position, destiny.position) < destiny.distance;
-        bool _ = false;
+		bool in_distance = Vector3.Distance(transform.position, destiny.position) < destiny.distance;
+        bool target_in_sight = false;
 		if (destiny.target != null)
         {
             bool raycasted = Physics.Raycast(transform.position + Vector3.up, destiny.position - transform.position, out hit, destiny.distance);
-			_ = raycasted && destiny.target.gameObject == hit.collider.gameObject;
+			target_in_sight = raycasted && destiny.target.gameObject == hit.collider.gameObject;
 		}
 
         if (brake_action_on_water_collision)
@@ -409,7 +409,7 @@ public class PlayerScript : MonoBehaviour,IDamagable {
             }
         }
 
-		if (_ || dist) {
+		if (target_in_sight || in_distance) {
 			destiny.on_reach_action();
 			destiny.reached = true;
 			destiny.position = transform.position;

@@ -17,12 +17,12 @@ public class SpawnZone : MonoBehaviour {
     public void Init() {
         spawned = new List<Enemy>();
         used_rnd_points = new List<Vector3>();
-        BoxCollider[] bcrs = GetComponentsInChildren<BoxCollider>();
-        spawn_zone = new Bounds[bcrs.Length];
+        BoxCollider[] colliders = GetComponentsInChildren<BoxCollider>();
+        spawn_zone = new Bounds[colliders.Length];
         for (int i = 0; i < spawn_zone.Length; i++) {
 
-            spawn_zone[i] = bcrs[i].bounds;
-            bcrs[i].enabled = false;
+            spawn_zone[i] = colliders[i].bounds;
+            colliders[i].enabled = false;
         }
     }
     public Enemy Spawn() {

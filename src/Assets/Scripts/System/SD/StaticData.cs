@@ -35,8 +35,8 @@ public static class StaticData
     public static void Save()
     {
         var objs = IOCollection.AllInteractableObjectsOnScene;
-        var deafult_objs = level_data.existing_objects_list;
-        var die = level_data.existing_objects_attached_loot;
+        var default_objs = level_data.existing_objects_list;
+        var default_loot = level_data.existing_objects_attached_loot;
         level_data = new LevelData();
 
         for (int i = 0; i < objs.Count; i++)
@@ -62,8 +62,8 @@ public static class StaticData
         level_data.destroyed_trees = TreeLoader.DestroyedTreesIDs;
         level_data.hp = MainController.Instance.player.hp.CurrentValue;
         level_data.hunger = MainController.Instance.player.hunger.CurrentValue;
-        level_data.existing_objects_list = deafult_objs;
-        level_data.existing_objects_attached_loot = die;
+        level_data.existing_objects_list = default_objs;
+        level_data.existing_objects_attached_loot = default_loot;
         level_data.tutor_state = MainController.Instance.tutor.current_state;
         level_data.tutor_value = level_data.tutor_state >= MainController.Instance.tutor.states.Count
             ? 0

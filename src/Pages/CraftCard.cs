@@ -62,7 +62,7 @@ public class CraftCard : MonoBehaviour {
 		for (int i = 0; i < id_cnt.Count; i++) {
 			List<int> search = container.FindAll((int obj) => { return obj == id_cnt[i].Key; });
 			for (int j = 0; j < id_cnt[i].Value; j++) {
-				is_exists.Add(j >= search.Count ? false : true);
+				is_exists.Add(j < search.Count);
 			}
 		}
 

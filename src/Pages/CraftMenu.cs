@@ -103,7 +103,7 @@ public class CraftMenu : OwerlayWindow {
 		Validate();
 
 		fly_icon.GetComponent<Image>().sprite = card.icon.sprite;
-		fly_icon.position = (card.transform as RectTransform).position;
+		fly_icon.position = card.transform.position;
 		fly_icon.gameObject.SetActive(true);
 		MessageQueue.Add(new Message("Crafted", card.icon.sprite, card.Recipe.reward));
 

@@ -67,6 +67,6 @@ public class DeathScreen : MonoBehaviour {
 		MainController.Instance.AddXP(MainController.Instance.total_xp_this_try);
 		level_label.text = MainController.Instance.player_frame.level_label.text;
 		xp_label.text = MainController.Instance.total_xp_this_try.ToString();
-		double_up_button.gameObject.SetActive(false);
+		double_up_button.SetActive(false);
 	}
 }

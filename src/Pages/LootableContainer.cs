@@ -90,7 +90,7 @@ public class LootableContainer : Container, IMenuWithOptionalButtons {
 
 	protected override void SetButton(int index, int io_id) {
 		InteractableObject info = IOCollection.GetInfo(io_id);
-		buttons[index].Set(IOCollection.GetInfo(io_id));
+		buttons[index].Set(info);
 		buttons[index].AddEvent(() => {
 			ActionGet(io_id);
 		}, action_button1, "Collect");

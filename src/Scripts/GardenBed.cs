@@ -17,9 +17,8 @@ public class GardenBed : MonoBehaviour
 			return;
 
 		var new_io = IOCollection.Create(product.ID);
-		var new_comp = new_io.GetComponent<InteractableObject>();
-		new_comp.OnDestroyed += OnHarvest;
-		new_comp.transform.position = transform.position;
+		new_io.OnDestroyed += OnHarvest;
+		new_io.transform.position = transform.position;
 		grown = true;
 	}
 

@@ -26,7 +26,7 @@ public class TreeLoader : MonoBehaviour {
 
 		for (int i = 0; i < to_delete.Count; i++)
 		{
-			GameObject.Destroy(to_delete[i].gameObject);
+			GameObject.Destroy(to_delete[i]);
 		}	
 
 		foreach (var at in all_trees)

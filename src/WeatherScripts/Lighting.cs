@@ -43,10 +43,8 @@ public class Lighting : MonoBehaviour {
     }
 
     IEnumerator Boom() {
-        var StartColor =  new Color();
-        var EndColor =  new Color();
-        StartColor = new Color32(223, 154, 154, 0);
-        EndColor = new Color32(0,23, 255, 0);
+        Color StartColor = new Color32(223, 154, 154, 0);
+        Color EndColor = new Color32(0,23, 255, 0);
         ShineLight.gameObject.SetActive(true);
         while (true) {
             EndColor.a = StartColor.a = Mathf.Lerp(EndColor.a, 1, Time.deltaTime * 10);

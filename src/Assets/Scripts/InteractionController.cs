@@ -44,13 +44,12 @@ public class InteractionController : MonoBehaviour
 
         for (int k = 0; k < options.Length; k++)
         {
-            int o = k;
-            added_buttons.Add(buttons[o]);
-            added_buttons[o].icon.sprite = options[o].Icon;
+            added_buttons.Add(buttons[k]);
+            added_buttons[k].icon.sprite = options[k].Icon;
             Button.ButtonClickedEvent b = new Button.ButtonClickedEvent();
-            var method = options[o].Method;
+            var method = options[k].Method;
             b.AddListener(() => { method(); HideButtons(); });
-            added_buttons[o].ButtonScript.onClick = b;
+            added_buttons[k].ButtonScript.onClick = b;
         }
 
         crt_show_buttons = StartCoroutine(ShowButtons(added_buttons, click_obj));
@@ -99,9 +98,8 @@ public class InteractionController : MonoBehaviour
             buttons[k].Show(io_trans);
 
         buttons_parent.sizeDelta = new Vector2(buttons.Count * button_width + buttons_parent.GetComponent<HorizontalLayoutGroup>().spacing, buttons_parent.sizeDelta.y);
-        Vector2 anc_point = viewportPoint;
-        buttons_parent.anchorMin = anc_point;
-        buttons_parent.anchorMax = anc_point;
+        buttons_parent.anchorMin = viewportPoint;
+        buttons_parent.anchorMax = viewportPoint;
 
 
         RectTransform scaler = buttons_parent;

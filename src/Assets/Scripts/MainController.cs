@@ -474,13 +474,7 @@ public class MainController : MonoBehaviour
         int iterator = 0;
         int loot_indexator = 0;
 
-        var io_level_data_list2 = StaticData.level_data.existing_objects_list;
-        var io_loot_list2 = StaticData.level_data.existing_objects_attached_loot;
-
-        DestroyDestroyedObjectsRecursivly(ref iterator, default_content_parent, io_level_data_list2, io_loot_list2, ref loot_indexator);
-
-        StaticData.level_data.existing_objects_list = io_level_data_list2;
-        StaticData.level_data.existing_objects_attached_loot = io_loot_list2;
+        DestroyDestroyedObjectsRecursivly(ref iterator, default_content_parent, StaticData.level_data.existing_objects_list, StaticData.level_data.existing_objects_attached_loot, ref loot_indexator);
 
         //Load interractable objects on level
         foreach (LevelData.InterractableObjectLevelData building in StaticData.level_data.list)

@@ -136,7 +136,7 @@ public class WindowController : MonoBehaviour {
 			round_hit.z = Mathf.Round(round_hit.z);
 			dragging_copy_world.position = hit.point;
             Collider dragging_collider = dragging_copy_world.GetComponent<Collider>();
-            Vector3 size = dragging_collider == null ? Vector3.one * 0.9f: dragging_copy_world.GetComponent<Collider>().bounds.size * 0.9f;
+            Vector3 size = dragging_collider == null ? Vector3.one * 0.9f: dragging_collider.bounds.size * 0.9f;
             size.y = size.z;
 
             RaycastHit water_check;

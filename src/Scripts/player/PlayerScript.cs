@@ -120,7 +120,7 @@ public class PlayerScript : MonoBehaviour,IDamagable {
 		}set {
 			if (equiped_item != default_equiped_item) {
 				if (backpack.Add(equiped_item.ID)){
-					Destroy(equiped_item.gameObject.gameObject); 
+					Destroy(equiped_item.gameObject); 
 					equiped_item.is_selectable = true;
 				}else{
 					return;
@@ -128,7 +128,7 @@ public class PlayerScript : MonoBehaviour,IDamagable {
 			}
 
 			eqipable_icon.sprite = value.icon;
-			equiped_item = value == default_equiped_item ? default_equiped_item : (IOCollection.Create(value.ID)) as InteractableObject;
+			equiped_item = value == default_equiped_item ? default_equiped_item : IOCollection.Create(value.ID);
 			if (equiped_item == default_equiped_item)
 				return;
 
@@ -273,7 +273,7 @@ public class PlayerScript : MonoBehaviour,IDamagable {
         };
 		if (equiped_item.eqipable_info.UseConsumes) {
 			sounds.PlayAction("Arrow");
-			Projective arrow = (IOCollection.Create(equiped_item.eqipable_info.consumable_item) as InteractableObject).GetComponent<Projective>();
+			Projective arrow = IOCollection.Create(equiped_item.eqipable_info.consumable_item).GetComponent<Projective>();
             arrow.Init(transform.position + Vector3.up, (target_enemy as MonoBehaviour).transform, 15, action_on_hit);
 		} else
 			action_on_hit();
@@ -435,7 +435,7 @@ public class PlayerScript : MonoBehaviour,IDamagable {
 				sprite_target.sprite = walk_sprt;
 				sprite_target.transform.localScale = Vector3.one;
 			}
-			sprite_target.transform.Rotate(0, 0, 3); ;
+			sprite_target.transform.Rotate(0, 0, 3);
         }
 	}
 

@@ -188,9 +188,7 @@ public class Enemy : MonoBehaviour, IDamagable, ILootable {
     }
     void CowardBehaviourUpdate() {
         if (!anti_water_flag) {
-            Vector3 trg = new Vector3();
-            trg = Position + (Position - object_of_interest.position);
-            motion_target = trg;
+            motion_target = Position + (Position - object_of_interest.position);
         }
         agent.SetDestination(motion_target);
     }

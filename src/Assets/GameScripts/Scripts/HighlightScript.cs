@@ -13,7 +13,7 @@ public class HighlightScript : MonoBehaviour {
     [ContextMenu("Draw")]
     public void Draw() {
         if (_highlight == null) {
-            _highlight = Resources.Load("Shaders/Outlined_Diffuse_Bumped") as Shader;
+            _highlight = Resources.Load<Shader>("Shaders/Outlined_Diffuse_Bumped");
         }
         base_material = new Dictionary<Renderer, Material[]>();
         new_materials_and_scale = new List<KeyValuePair<Material, float>>();

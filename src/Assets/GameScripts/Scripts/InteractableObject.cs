@@ -61,7 +61,7 @@ public class EqipableItemInfo {
 
     public bool UseConsumes {
         get {
-            return consumable_item != 0 ? true : false;
+            return consumable_item != 0;
         }
     }
     public bool Ranged {

@@ -32,8 +32,7 @@ public class IODestructor : MonoBehaviour {
         inst.transform.localScale = io.transform.localScale;
         inst.transform.eulerAngles = io.transform.eulerAngles;
         destroy_action = delegate () { Destroy(inst); };
-        IODestructor iod;
-        iod = inst.gameObject.GetComponent<IODestructor>();
+        IODestructor iod = inst.GetComponent<IODestructor>();
         iod.destroyed = true;
         iod.destroy_action = destroy_action;
         Destroy(io.gameObject);

@@ -41,7 +41,7 @@ public class PlayerContainer : Container, IMenuWithOptionalButtons {
     protected override void SetButton(int index, int io_id) {
 
         var inf = IOCollection.GetInfo(io_id);
-        buttons[index].Set(IOCollection.GetInfo(io_id));
+        buttons[index].Set(inf);
 
         buttons[index].AddEvent(() => {
             ActionDrop(io_id);
@@ -68,7 +68,7 @@ public class PlayerContainer : Container, IMenuWithOptionalButtons {
     private void ActionDrop(int io_id) {
         if (selected_button != null) selected_button.color = Color.white;
         container.Remove(io_id);
-        var item = IOCollection.Build(io_id, owner.position + Aux.RndXZCircle(1));
+        IOCollection.Build(io_id, owner.position + Aux.RndXZCircle(1));
         Sort();
     }
 

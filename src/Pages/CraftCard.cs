@@ -28,10 +28,10 @@ public class CraftCard : MonoBehaviour {
 
 		HideComponents();
 
-		RectTransform self_rect = component_parent.transform as RectTransform;
-		float x = self_rect.anchoredPosition.x;
-		self_rect.sizeDelta = new Vector2(recipe.components_id.Length * component_width + component_parent.spacing * (recipe.components_id.Length - 1), self_rect.sizeDelta.y);
-		self_rect.anchoredPosition = new Vector2(x, self_rect.anchoredPosition.y);
+		RectTransform components_rect = component_parent.transform as RectTransform;
+		float x = components_rect.anchoredPosition.x;
+		components_rect.sizeDelta = new Vector2(recipe.components_id.Length * component_width + component_parent.spacing * (recipe.components_id.Length - 1), components_rect.sizeDelta.y);
+		components_rect.anchoredPosition = new Vector2(x, components_rect.anchoredPosition.y);
 
 		for (int i = 0; i < recipe.components_id.Length; i++) {
 			component_icons[i].sprite = IOCollection.GetInfo(recipe.components_id[i]).icon;

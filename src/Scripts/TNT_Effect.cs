@@ -52,13 +52,13 @@ public class TNT_Effect : MonoBehaviour
 		var colliders = Physics.OverlapSphere(transform.position, radius);
 		for (int i = 0; i < colliders.Length; i++)
 		{
-			var dmg = colliders[i].GetComponent<IDamagable>();
-			if (dmg != null)
+			var damagable = colliders[i].GetComponent<IDamagable>();
+			if (damagable != null)
 			{
 				var dist = Vector3.Distance(transform.position, colliders[i].transform.position);
 				float damage = 1 - dist / radius; 
 				damage = (nearest_damage - farest_damage) * damage + farest_damage;
-				dmg.TakeDamage(damage);
+				damagable.TakeDamage(damage);
 			}
 		}
 		Sounder.Instance.Play("Explosion");

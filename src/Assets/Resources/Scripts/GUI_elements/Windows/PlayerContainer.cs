@@ -31,9 +31,9 @@ public class PlayerContainer : Container, IMenuWithOptionalButtons {
 
         foreach (var button in buttons) {
             button.OnClick += (obj) => {
-                var parent = obj.icon.transform.parent.GetComponent<Image>();
-                parent.color = new Color(1, 0.5f, 0);
-                selected_button = parent;
+                var slot_image = obj.icon.transform.parent.GetComponent<Image>();
+                slot_image.color = new Color(1, 0.5f, 0);
+                selected_button = slot_image;
             };
         }
 	}

@@ -354,7 +354,7 @@ public class MainController : MonoBehaviour
     {
         if (crt_process != null)
             StopCoroutine(crt_process);
-        player.SetDefaultAinmation();
+        player.SetDefaultAnimation();
     }
     /// <summary>
     /// Прервать любой процесс (напр. Сбор ресурсов/Рыбаловство/Вызов окна крафта/инвентаря/карман)
@@ -428,7 +428,7 @@ public class MainController : MonoBehaviour
         else
             MessageQueue.Add(new Message("Inventory full"));
 
-        player.SetDefaultAinmation();
+        player.SetDefaultAnimation();
 
         if (Social.localUser.authenticated)
             Social.ReportProgress("ACHIEVEMENT_FISHERMAN_ID", 100f, (bool success) => { });

@@ -3,7 +3,7 @@ using UnityEngine.SceneManagement;
 
 public class Translator : MonoBehaviour
 {
-    public static Languages Langeage;
+    public static Languages Language;
     static int _lang_key = 1;
     public static LocalizationData Data;
     public static bool Loaded = false;
@@ -11,10 +11,10 @@ public class Translator : MonoBehaviour
     public static void Init(Languages lang)
     {
         Data = Resources.Load<LocalizationData>("Data/LocalizationData");
-        Langeage = (lang == Languages.MULTI) ? unityLang2myLang(Application.systemLanguage) : lang;
-        for (int i = 0; i < Data.LanguegesCount; i++)
+        Language = (lang == Languages.MULTI) ? unityLang2myLang(Application.systemLanguage) : lang;
+        for (int i = 0; i < Data.LanguagesCount; i++)
         {
-            if (Data.data[i].lang == Langeage)
+            if (Data.data[i].lang == Language)
             {
                 _lang_key = i;
                 break;
@@ -26,8 +26,8 @@ public class Translator : MonoBehaviour
 
     public static void SwitchLanguage(Languages lang)
     {
-        Langeage = lang;
-        for (int i = 0; i < Data.LanguegesCount; i++)
+        Language = lang;
+        for (int i = 0; i < Data.LanguagesCount; i++)
         {
             if (Data.data[i].lang == lang)
             {

@@ -483,7 +483,7 @@ public class PlayerScript : MonoBehaviour,IDamagable {
 		}
 	}
 
-    public void SetDefaultAinmation() {
+    public void SetDefaultAnimation() {
         anim.SetBool("ToDefault", true);
     }
 }

@@ -23,7 +23,7 @@ public class LanguageSelector : MonoBehaviour {
         next_button.DOScale(new Vector3(-1, 1, 1) * 1.25f, 1).SetLoops(-1, LoopType.Yoyo);
 		prev_button.DOScale(Vector3.one * 1.25f, 1).SetLoops(-1, LoopType.Yoyo);
 
-        SetLanguage(Translator.Langeage);
+        SetLanguage(Translator.Language);
     }
 
     public void SetLanguage(Languages lang) {

@@ -17,7 +17,7 @@ public class LocalizationData : ScriptableObject
 
     public List<LocalizationLanguage> data;
 
-    public int LanguegesCount
+    public int LanguagesCount
     {
         get { return data.Count; }
     }

@@ -186,7 +186,7 @@ public class PlayerScript : MonoBehaviour,IDamagable {
 		HideMarks();
 	}
 
-    #region Figting
+    #region Fighting
     public void StartFight(IDamagable enemy) {
 		target_enemy = enemy;
 	}

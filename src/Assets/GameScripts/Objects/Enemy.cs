@@ -41,7 +41,7 @@ public class Enemy : MonoBehaviour, IDamagable, ILootable {
     public LayerMask water_mask;
     #endregion
 
-    #region Pravate prop
+    #region Private prop
     NavMeshAgent agent;
 
     float state_time;
@@ -178,7 +178,7 @@ public class Enemy : MonoBehaviour, IDamagable, ILootable {
     }
     #endregion
 
-    #region Bhavior methods
+    #region Behavior methods
     void ActiveBehaviourUpdate() {
         if (is_coward) {
             CowardBehaviourUpdate();
@@ -240,7 +240,7 @@ public class Enemy : MonoBehaviour, IDamagable, ILootable {
     public Func<Vector3> TargetPointRequest;
 
     #endregion
-    #region Cout methods
+    #region Coroutine methods
     IEnumerator crt_CowardAntiWaterCheck() {
         WaitForSeconds wfs = new WaitForSeconds(1f);
         while (true) {
@@ -278,7 +278,7 @@ public class Enemy : MonoBehaviour, IDamagable, ILootable {
     }
     #endregion
 
-    #region Cross scipt methods
+    #region Cross script methods
     public Vector3 Position {
         get {
             return transform.position;

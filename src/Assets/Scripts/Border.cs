@@ -18,11 +18,11 @@ public class Border : MonoBehaviour
     public bool OverlapPoint(Vector2 pnt)
     {
         Vector2 center = bounds.center;
-        bool overTopBorder = pnt.x < center.x + size.x / 2;
-        bool overBottomBorder = pnt.x > center.x - size.x / 2;
-        bool overRightBorder = pnt.y < center.y + size.y / 2;
-        bool overLeftBorder = pnt.y > center.y - size.y / 2;
-        return (overTopBorder && overBottomBorder && overRightBorder && overLeftBorder);
+        bool leftOfRightBorder = pnt.x < center.x + size.x / 2;
+        bool rightOfLeftBorder = pnt.x > center.x - size.x / 2;
+        bool belowTopBorder = pnt.y < center.y + size.y / 2;
+        bool aboveBottomBorder = pnt.y > center.y - size.y / 2;
+        return (leftOfRightBorder && rightOfLeftBorder && belowTopBorder && aboveBottomBorder);
     }
 
     /// <summary>
@@ -31,8 +31,8 @@ public class Border : MonoBehaviour
     /// <param name="border">Некий бордер</param>
     public bool OverlapBorder(Border border)
     {
-        var timeX = false;
-        var timeY = false;
+        var overlapX = false;
+        var overlapY = false;
 
         Bounds a = bounds;
         Bounds b = border.bounds;
@@ -41,16 +41,16 @@ public class Border : MonoBehaviour
         if (a.min.x > b.min.x && a.min.x < b.max.x ||
             a.max.x > b.min.x && a.min.x < b.max.x)
         {
-            timeX = true;
+            overlapX = true;
         }
 
         if (a.min.y > b.min.y && a.min.y < b.max.y ||
             a.max.y > b.min.y && a.min.y < b.max.y)
         {
-            timeY = true;
+            overlapY = true;
         }
 
-        return timeY && timeX;
+        return overlapY && overlapX;
     }
 
     /// <summary>
@@ -87,24 +87,19 @@ public class Border : MonoBehaviour
             return false;
         }
 
-        float va = pnt12.x - pnt11.x, vb = pnt12.y - pnt11.y, vc = pnt22.x - pnt21.x, vd = pnt22.y - pnt21.y,
-            ve = pnt11.x - pnt21.x;
-        float vf = pnt11.y - pnt21.y;
+        float va = pnt12.x - pnt11.x, vb = pnt12.y - pnt11.y, vc = pnt22.x - pnt21.x, vd = pnt22.y - pnt21.y;
 
         // Проверка, не лежат ли линии на одной прямой
-        float z11;
-        if ((z11 = vd * va - vc * vb) == 0.0)
+        if (vd * va - vc * vb == 0.0)
         {
             return false;
         }
-
-        float ua;
 
         float v1 = pnt22.x - pnt21.x, v2 = pnt11.y - pnt21.y, v3 = pnt22.y - pnt21.y, v4 = pnt11.x - pnt21.x,
             v5 = pnt12.x - pnt11.x, v6 = pnt12.y - pnt11.y;
         float u1 = v1 * v2 - v3 * v4;
         float u2 = v3 * v5 - v1 * v6;
-        ua = u1 / u2;
+        float ua = u1 / u2;
         float ub = (v5 * v2 - v6 * v4) / (v3 * v5 - v1 * v6);
         return (ua > 0 && ua < 1) && (ub > 0 && ub < 1);
     }

@@ -15,7 +15,7 @@ public class CameraInfo : MonoBehaviour
     /// </summary>
     public static Bounds bounds
     {
-        get { return findCamerBounds(); }
+        get { return findCameraBounds(); }
     }
 
     /// <summary>
@@ -29,7 +29,7 @@ public class CameraInfo : MonoBehaviour
 
     private delegate Bounds boundsDelegate();
 
-    private static boundsDelegate findCamerBounds;
+    private static boundsDelegate findCameraBounds;
 
     private void Awake()
     {
@@ -44,13 +44,12 @@ public class CameraInfo : MonoBehaviour
             MousePos.z = 0;
             return MousePos;
         };
-        findCamerBounds = delegate
+        findCameraBounds = delegate
         {
             float ratio = cam.pixelWidth / (float)cam.pixelHeight;
             float height = cam.orthographicSize * 2;
             Vector3 size = new Vector3(ratio * height, height, 0);
-            Bounds bounds = new Bounds(cam.transform.position, size);
-            return bounds;
+            return new Bounds(cam.transform.position, size);
         };
     }
 }

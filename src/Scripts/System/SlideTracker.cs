@@ -57,8 +57,8 @@ public class SlideTracker : MonoBehaviour
         if (GetDistance() > minPixelDistance)
         {
             //Проверка на определённый тип свайпа
-            Dir4 swapCondition = GetDirection();
-            switch (swapCondition)
+            Dir4 direction = GetDirection();
+            switch (direction)
             {
                 case Dir4.Bottm:
                     if (Bottom)

@@ -14,7 +14,7 @@ public class AlignScript : MonoBehaviour
     public void Replace()
     {
         Camera cam = Camera.main;
-        float camRatio = (float)cam.pixelWidth / (float)cam.pixelHeight;
+        float camRatio = (float)cam.pixelWidth / cam.pixelHeight;
         float camOrth = Camera.main.orthographicSize;
         Vector2 fitRatio = new Vector2(camRatio * camOrth, camOrth);
         transform.position = new Vector3(cam.transform.position.x + fitRatio.x * (int)HorizontalAnchor, cam.transform.position.y + fitRatio.y * (int)VerticalAnchor, transform.position.z);

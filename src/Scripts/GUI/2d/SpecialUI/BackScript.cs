@@ -22,7 +22,7 @@ public class BackScript : MonoBehaviour
     public void Init()
     {
         cam = Camera.main;
-        float camRatio = (float)cam.pixelWidth / (float)cam.pixelHeight;
+        float camRatio = (float)cam.pixelWidth / cam.pixelHeight;
         float camOrth = cam.orthographicSize * 2;
         Vector2 fitRatio = new Vector2(camRatio * camOrth, camOrth);
         camW = camRatio * camOrth;
@@ -36,8 +36,7 @@ public class BackScript : MonoBehaviour
             }
             back.transform.localScale = new Vector3(scale.x, scale.y, 1);
         }
-        Vector3 tPos = Vector3.zero;
-        backs[0].transform.position = tPos;
+        backs[0].transform.position = Vector3.zero;
         for (int i = 1; i < backs.Length; i++)
         {
             backs[i].transform.position = new Vector3(backs[i - 1].bounds.max.x, 0, 0);

@@ -19,7 +19,7 @@ public class BackgroundScaler : MonoBehaviour
         transform.position = Vector3.zero;
 
         Vector2 backRatio = GetComponent<Renderer>().bounds.size;
-        float camRatio = (float)cam.pixelWidth / (float)cam.pixelHeight;
+        float camRatio = (float)cam.pixelWidth / cam.pixelHeight;
         float camOrth = cam.orthographicSize * 2;
         Vector2 fitRatio = new Vector2(camRatio * camOrth, camOrth);
         Vector2 scale = new Vector2(fitRatio.y / backRatio.y, fitRatio.y / backRatio.y);

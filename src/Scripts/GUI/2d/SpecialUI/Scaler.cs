@@ -27,7 +27,7 @@ public class Scaler : MonoBehaviour
         Vector3 pos = transform.position;
         transform.position = new Vector3(FillWidth ? 0 : pos.x, FillHeight ? 0 : pos.y, pos.z);
         Vector2 size = GetComponent<Renderer>().bounds.size;
-        float camRatio = (float)cam.pixelWidth / (float)cam.pixelHeight;
+        float camRatio = (float)cam.pixelWidth / cam.pixelHeight;
         float camOrth = cam.orthographicSize * 2;
         Vector2 fitRatio = new Vector2(camRatio * camOrth, camOrth);
         transform.localScale = new Vector3(FillWidth ? fitRatio.x / size.x : scale.x, FillHeight ? fitRatio.y / size.y : scale.y, scale.z);

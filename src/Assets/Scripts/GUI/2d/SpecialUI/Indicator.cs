@@ -63,9 +63,9 @@ public class Indicator : MonoBehaviour
         OnValidate();
     }
     
-    private void SetOrderAndLayer(Renderer obj, int l, int o)
+    private void SetOrderAndLayer(Renderer obj, int layer, int order)
     {
-        obj.sortingOrder = o;
-        obj.sortingLayerID = l;
+        obj.sortingOrder = order;
+        obj.sortingLayerID = layer;
     }
 }
